@@ -1,0 +1,574 @@
+using UnityEngine;
+using System;
+
+public class SetUpBall : AbstractClickBall , PlayerStates.CandidateClickState {
+
+	public static readonly string ANI_SETUPBALL = "tuoqiu";
+
+
+	public static AbstractClickBall.ClickData maleData = new AbstractClickBall.ClickData(){
+		clickPos = new Vector3(0f, 2.08312f, 0.1801f),
+		frameNum = 23,
+		clickFid = 14,
+		sampleRate = 24
+	};
+
+	public static AbstractClickBall.ClickData femaleData = new AbstractClickBall.ClickData(){
+		clickPos = new Vector3(0f, 2.160555f, 0.117486f),
+		frameNum = 21,
+		clickFid = 12,
+		sampleRate = 24
+	};
+
+	private AbstractClickBall.ClickData setUpData;
+
+	public SetUpBall(PlayerStates m) : base(m, 1.0f, 1.5f){
+		this.setUpData = AbstractClickBall.getClickData(maleData, femaleData, m.getPlayer().getGender());
+		var anim = ANI_SETUPBALL;
+		var aniDuration = setUpData.aniDura;
+		var timeToClick = setUpData.clickPreTime;
+		var clickPos = setUpData.clickPos;
+		var clickType = PlayerClickBall.SETUP;
+		base.init(anim, aniDuration, timeToClick, clickPos, clickType);
+	}
+
+	protected override bool allowRunDelay(){
+		return true;
+	}
+
+	protected override float getRunDelayTime(float maxDelayTime){
+		float delayTime = base.getRunDelayTime(maxDelayTime) / 3;
+		delayTime = Mathf.Min(0.15f, delayTime);
+		return delayTime;
+	}
+
+	protected override float runTo()
+	{
+		fixRunSpeedInNextRun(0.3f);
+		return base.runTo();
+	}
+
+	protected override Quaternion getPersonRotationAtClick (Vector3 clickPos) {
+		var p = getPlayer().transform.position;
+		clickPos.y = p.y;
+		return Quaternion.LookRotation(clickPos - p);
+	}
+
+	protected override Vector3 checkClickEnd (PlayerClickBall e, DragDetector.DragLog userOp)
+	{
+        base.checkClickEnd(e, userOp);
+		Player player = getPlayer();
+		Player otherPlayer = getPlayer().getFriendPlayer();
+		Vector3 otherPos = otherPlayer.transform.position;
+		Vector3 ourPos = player.transform.position;
+		Vector3 finalVel = new Vector3();
+		float flyTime = 2.6f + MathU.randF(0f, 0.5f);
+		const int RECEIVE = 1;
+		if (player.team.getClickType(RECEIVE) != PlayerClickBall.DIG)
+			flyTime += 1.9f;
+
+		float tx = otherPos.x;
+		float tz = MathU.randF(0.3f, 0.7f) * player.getWhichPartGround();
+		var otherRunDis = (otherPos - new Vector3(tx, 0, tz));//真实需要跑的距离
+		var otherRunTimeReal = otherRunDis.magnitude;
+		if (otherRunTimeReal > 5f)
+		{
+			tz--;
+			Debug.Log("after setup, partner need run : " + otherRunTimeReal + "  self:" + player.name);
+		}
+		if (otherRunTimeReal > 3f)
+		{
+			flyTime += 2f;
+		}
+		const float flyTimeSim = 1.5f;
+		var dis = (otherPos - ourPos);
+		float ballflyTime = dis.magnitude;//用人之间的距离来模拟传球的距离
+
+		if ((ballflyTime < flyTimeSim)
+			&& (flyTime > 4f))
+		{
+			flyTime -= 1.4f;
+		}
+		finalVel.x = tx - ourPos.x;
+		finalVel.z = tz - ourPos.z;
+		Vector3 req = VolleyBall.getFlyVel(flyTime, finalVel.x, finalVel.z);
+		return req;
+	}
+
+
+	protected override void waitEndBegin (float waitEndDuration)
+	{
+		base.waitEndBegin (waitEndDuration);
+
+		putTeamPrepareDecision();
+		setWaitEndGoto(PlayerStates.TeamPrepare);
+	}
+
+	private void putTeamPrepareDecision(){
+		TeamPrepare.TeamPrepareDecision decision = new TeamPrepare.TeamPrepareDecision();
+		Player player = this.getPlayer();
+		Player partner = player.getFriendPlayer();
+		decision.atWhichRA = player.team.getRACount();
+		decision.putterName = player.name;
+		decision.stateWhenPut = PlayerStates.SetUpBall;
+		if(player.forCastBallPos(1.5f).x > 0f){
+			decision.leftPlayerName = partner.name;
+			decision.rightPlayerName = player.name;
+		}else{
+			decision.leftPlayerName = player.name;
+			decision.rightPlayerName = partner.name;
+		}
+		player.team.addCacheValue(TeamPrepare.DECISION_KEY, decision);
+	}
+
+
+	public int getRecommendWeight(){
+		Player player = getPlayer();
+		
+		if(player.team.getClickCount() == 1){
+			float ballTime;
+			var ball = forCastBallPos(out ballTime);
+			var r = getPersonRotationAtClick(ball);
+			var p = getStandPosition(ball, r, setUpData.clickPos);
+			var personTime = maxTimeOfRunRotate(p, r);
+			if(ballTime > personTime + getAniPreTime()){
+				return 100;
+			}else{
+				Debug.LogError("bunengtuoqiu");
+			}
+		}
+		
+		return 0;
+	}
+}
+
+public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
+
+
+	public static readonly string ANI_SPIKE = "kouqiu";
+
+	private static AbstractClickBall.ClickData maleData = new AbstractClickBall.ClickData(){
+		clickPos = new Vector3(0.14f, 3.4513f, 0.2591f),
+		clickFid = 18,
+		frameNum = 29,
+		sampleRate = 24
+	};
+
+	private static AbstractClickBall.ClickData femaleData = new AbstractClickBall.ClickData(){
+		clickPos = new Vector3(0.0999f, 3.05f, 0.34621f),
+		clickFid = 18,
+		frameNum = 27,
+		sampleRate = 24
+	};
+
+	private AbstractClickBall.ClickData spikeData;
+
+	public SpikeBall(PlayerStates m) : base(m){
+		this.spikeData = AbstractClickBall.getClickData(maleData, femaleData, m.getPlayer().getGender());
+		float speed = 18f;
+		if(getPlayer().getWhichPartGround() > 0)
+		{
+			speed = 20f;
+		}
+		init(speed);
+		setPlaySandEffectWhenAniEnd(true);
+	}
+
+	public static float getSpikeHeight(int gender){
+		if(gender == Player.FEMALE){
+			return femaleData.clickPos.y;
+		}else{
+			return maleData.clickPos.y;
+		}
+	}
+
+
+	private Vector3 spikeBallPos;
+	private Vector3 spikeBallVel;
+
+
+	private float spikeTowardsZ;
+	private Vector3 standSpikeVel;
+	public static readonly float shMax_bz = 10.588f;
+
+	private void init(float spikeSpeed){
+	
+
+		standSpikeVel = new Vector3();
+
+		spikeTowardsZ = shMax_bz * -getPlayer().getWhichPartGround();
+
+		standSpikeVel.Set(0, -spikeData.clickPos.y, spikeTowardsZ);
+		standSpikeVel = standSpikeVel.normalized * spikeSpeed;
+		var anim = ANI_SPIKE;
+		var aniDuration = spikeData.aniDura;
+		var timeToClick = spikeData.clickPreTime;
+		var clickType = PlayerClickBall.SPIKE;
+		base.init(anim, aniDuration, timeToClick, spikeData.clickPos, clickType, 0.85f);
+	}
+
+	protected override bool allowRunDelay(){
+		return !getPlayer().isControlledRole() || AUTOPLAY;
+	}
+
+	protected override float getRunDelayTime(float maxDelayTime){
+		float delayTime = base.getRunDelayTime(maxDelayTime);
+		return delayTime / 2f;
+	}
+
+
+
+
+	private void genSpikePlan(Vector3 clickPos){
+        Vector3 flyVel = standSpikeVel;
+
+        if (MathU.fEqual((clickPos - spikeBallPos).sqrMagnitude, 0f))
+        {
+            return;
+        }
+		
+        Player player = getPlayer();
+
+        if (getPlayer().isControlledRole() && !AUTOPLAY)
+        {
+
+        }
+        else
+        {
+            Vector3 towardsDes = new Vector3();//扣球后的飞行方向
+
+
+            float absPz = Mathf.Abs(player.transform.position.z);
+            if (absPz <= 3f)//靠近球网，不打线路，而是打扣球
+            {
+                float ballPz = player.getMatch().volleyBall.transform.position.z;
+                float towardsDesZ = -ballPz * 3f;
+                towardsDesZ += Mathf.Sign(towardsDesZ) * MathU.randF(0.4f, 1f);
+                towardsDes = VolleyBall.getFlyVelOverNet(ballPz, 1f, 0f, towardsDesZ);
+            }
+            else
+            {
+                float xDir = MathU.randF(-0.5f, 2f) * -Mathf.Sign(player.transform.position.x);
+                towardsDes = VolleyBall.getFlyVel(3f, xDir, 10f + MathU.randF(-1f, 1f));
+                towardsDes.z *= -player.getWhichPartGround();
+            }
+
+
+            float r = UnityEngine.Random.Range(0f, 1f);
+            if (r <= player.getHangingBallProperty())//挂球：方向跟扣球方向一致
+            {
+                flyVel = towardsDes.normalized * 5f;
+            }
+
+            
+        }
+        spikeBallPos = clickPos;
+        spikeBallVel = flyVel;
+		
+        PosVelSim posVelSim = getPlayer().getPosVelSim();
+		posVelSim.reset(clickPos, this.spikeBallVel, 0f);
+		posVelSim.setY(0f);
+		float dt = posVelSim.getTime();
+		float placeX = 0f;
+		float openRatio = MathU.randF(0f, 1f);
+		float RightBoundX = -Consts.GROUND_WIDTH / 2f;
+		float LeftBoundX = Consts.GROUND_WIDTH / 2f;
+		placeX = RightBoundX * openRatio + LeftBoundX * (1f - openRatio);
+		float accurateCritical = (1f - player.getAccurateProperty(0) / 100f) * player.getAccurateRadius();
+		placeX += MathU.randF(-accurateCritical, accurateCritical);
+        if (PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == 1)
+        {
+            spikeBallVel.x = (placeX - clickPos.x) / dt;
+        }
+    }
+
+
+	protected override float runTo ()
+	{
+		fixRunSpeedInNextRun(0.250f);
+		float runTimePlan = base.runTo();
+		Player player = getPlayer();
+		VolleyBall ball = player.getMatch().volleyBall;
+
+		float ballClickHeight = spikeData.clickPos.y;
+		float ballFallDownTime = player.estimateTimeLeft(ball, ballClickHeight);
+		float preAniTime = getAniPreTime();
+		if(ballFallDownTime <= runTimePlan + preAniTime)
+		{
+			Debug.Log("forcastTime:" + ballFallDownTime + " planTime:" + runTimePlan + " preAniTime:" + preAniTime);
+		}
+		return runTimePlan;
+	}
+
+	protected override void runToEnd ()
+	{
+		base.runToEnd();
+	}
+
+
+	protected override Quaternion getPersonRotationAtClick (Vector3 clickPos) {
+		genSpikePlan(clickPos);
+
+		Vector3 rv;
+		if(getPlayer().isControlledRole()){
+			rv = standSpikeVel;
+		}else{
+			rv = spikeBallVel;
+		}
+		rv.y = 0; 
+		return Quaternion.LookRotation(rv);
+	}
+
+	protected override bool checkClickBegin (PlayerClickBall e)
+	{
+		base.checkClickBegin (e);
+
+		if(getPlayer().isControlledRole() && isAutoSetDragHint() && PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH){
+			getPlayer().team.getMatch().stage.gameUI.tipToChoose.show(PlayingData.TEACH_STATE_SPIKE);
+		}
+
+		e.clickPos = this.spikeBallPos;
+		e.clickVel = this.spikeBallVel;
+		return true;
+	}
+
+	private Vector3 accurateChange(Vector3 finalVel, int floatLevel)
+	{
+		Player player = getPlayer();
+		float accel = Consts.ACCEL;
+		float Vz = finalVel.x,
+			  Vy = finalVel.y;
+		float betweenTopBall = getPlayer().getMatch().volleyBall.transform.position.y;
+		float Vtotal = Mathf.Sqrt(2 * Mathf.Abs(accel) * betweenTopBall + Mathf.Pow(Vy, 2));
+		float t = (Vtotal + Vy) / Mathf.Abs(accel);
+		float floatValue = (1f - player.getAccurateProperty(floatLevel) / 100f) * player.getAccurateRadius();
+		Vz += MathU.randF(-floatValue, floatValue) / t;
+		return new Vector3(Vz, finalVel.y, finalVel.z);
+	}
+	protected override Vector3 checkClickEnd (PlayerClickBall e, DragDetector.DragLog userOp)
+	{
+        base.checkClickEnd(e, userOp);
+        Player player = getPlayer();
+		
+		if(player.isControlledRole() && !AUTOPLAY)
+		{
+			if(PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH){
+				PlayingData.saveTeachState(PlayingData.TEACH_STATE_SPIKE);
+
+				if(userOp.getDragDir().y > 0f)
+				{
+					Vector3 towardsDes = new Vector3();//扣球后的飞行方向
+					float absPz = Mathf.Abs(player.transform.position.z);
+					if(absPz <= 3f){//靠近球网，不打线路，而是打扣球
+						float ballPz = player.getMatch().volleyBall.transform.position.z;
+						float towardsDesZ = -ballPz * 3f;
+						towardsDesZ += Mathf.Sign(towardsDesZ) * MathU.randF(0.4f, 1f);
+						towardsDes = VolleyBall.getFlyVelOverNet(ballPz, 0.1f, 0f, towardsDesZ);
+					}else{
+						float xDir = MathU.randF(-0.5f, 2f) * -Mathf.Sign(player.transform.position.x);
+						towardsDes = VolleyBall.getFlyVel(3f, xDir, 10f + MathU.randF(-1f, 1f));
+						towardsDes.z *= -player.getWhichPartGround();
+					}
+					int aaa = AbstractClickBall.PERFECT_TIMING;
+					towardsDes = towardsDes.normalized * 5f;
+					Vector3 finalVel = MathU.fixVelAlongDrag(towardsDes, new Vector2(0f, 1f), 40f, player.getDragScale());
+					if(Audio.instance){
+						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+					}
+					return accurateChange(finalVel, aaa);
+					
+				}
+
+				int bbb = AbstractClickBall.PERFECT_TIMING;
+				Vector3 finalVel1 = MathU.fixVelAlongDrag(standSpikeVel, new Vector2(0f, 1f), 
+                    40f, player.getDragScale());
+				if(Audio.instance){
+					if(player.isRedTeam()){
+						if(player.getOperateLevel() == Player.OPERATE_LONG){
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OUR);
+						}else{
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+						}
+					}else{
+						if(player.getOperateLevel() == Player.OPERATE_LONG){
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+						}
+					}
+					float rand = MathU.randF(0f, 1f);
+					if(player.getGender() == Player.MALE){
+						if(rand > 0.5f){
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_SPIKE);
+						}else{
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_DIG);
+						}
+					}else{
+						if(rand > 0.5f){
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_SPIKE);
+						}else{
+							Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_DIG);
+						}
+					}
+				}
+				return accurateChange(finalVel1, bbb);
+			}else{
+				if(userOp != null && userOp.hasDragDir())
+				{
+					
+					if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.NORMAL_TIMING){
+	
+						return player.getMatch().volleyBall.rigidbody.velocity;
+					}
+					else
+					{
+						if(userOp.getDragDir().y > 0f)
+						{
+							Vector3 towardsDes = new Vector3();//扣球后的飞行方向
+							float absPz = Mathf.Abs(player.transform.position.z);
+							if(absPz <= 3f){//靠近球网，不打线路，而是打扣球
+								float ballPz = player.getMatch().volleyBall.transform.position.z;
+								float towardsDesZ = -ballPz * 3f;
+							
+								towardsDesZ += Mathf.Sign(towardsDesZ) * MathU.randF(0.4f, 1f);
+					
+								towardsDes = VolleyBall.getFlyVelOverNet(ballPz, 0.1f, 0f, towardsDesZ);
+							}else{
+								float xDir = MathU.randF(-0.5f, 2f) * -Mathf.Sign(player.transform.position.x);
+								towardsDes = VolleyBall.getFlyVel(3f, xDir, 10f + MathU.randF(-1f, 1f));
+								towardsDes.z *= -player.getWhichPartGround();
+							}
+							int toStateChance = AbstractClickBall.NORMAL_TIMING;
+							if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.GOOD_TIMING){
+								player.setOperateLevel(Player.OPERATE_SHORT);
+								toStateChance = AbstractClickBall.GOOD_TIMING;
+							}else if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.PERFECT_TIMING){
+								player.setOperateLevel(Player.OPERATE_LONG);
+								toStateChance = AbstractClickBall.PERFECT_TIMING;
+							}
+
+							towardsDes = towardsDes.normalized * 5f;
+							Vector3 finalVel = MathU.fixVelAlongDrag(towardsDes, userOp.getDragDir(), 
+                                40f, player.getDragScale());
+							if(Audio.instance){
+								Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+
+							}
+							PlayingData.setAchievementCount(3);
+							return accurateChange(finalVel, toStateChance);
+						}
+						else
+						{
+
+
+							int toStateChance = AbstractClickBall.NORMAL_TIMING;
+							if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.GOOD_TIMING){
+								player.setOperateLevel (Player.OPERATE_SHORT);
+								toStateChance = AbstractClickBall.GOOD_TIMING;
+							}else if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.PERFECT_TIMING){
+								player.setOperateLevel (Player.OPERATE_LONG);
+								toStateChance = AbstractClickBall.PERFECT_TIMING;
+
+								Vector3 net = player.getMatch().volleyBall.transform.position;
+								if(GlobalDefine.PhoneLevel >= 0)
+								    SandEffect.playHitEffect(net);
+							}
+							
+
+							Vector3 finalVel = MathU.fixVelAlongDrag(standSpikeVel, userOp.getDragDir(), 
+                                40f, player.getDragScale());
+							if(Audio.instance){
+								if(player.isRedTeam()){
+									if(player.getOperateLevel() == Player.OPERATE_LONG){
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OUR);
+									}else{
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+									}
+								}else{
+									if(player.getOperateLevel() == Player.OPERATE_LONG){
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+									}
+								}
+								float rand = MathU.randF(0f, 1f);
+								if(player.getGender() == Player.MALE){
+									if(rand > 0.5f){
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_SPIKE);
+									}else{
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_DIG);
+									}
+								}else{
+									if(rand > 0.5f){
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_SPIKE);
+									}else{
+										Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_DIG);
+									}
+								}
+							}
+							//开启成就
+
+							PlayingData.setAchievementCount(2);
+
+							return accurateChange(finalVel, toStateChance);
+						}
+						
+					}
+				}
+
+				return player.getMatch().volleyBall.rigidbody.velocity;
+			}
+		}
+		else
+		{
+			if(Audio.instance){
+				Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
+				float rand = MathU.randF(0f, 1f);
+				if(player.getGender() == Player.MALE){
+					if(rand > 0.5f){
+						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_SPIKE);
+					}else{
+						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MALE_DIG);
+					}
+				}else{
+					if(rand > 0.5f){
+						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_SPIKE);
+					}else{
+						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.FEMALE_DIG);
+					}
+				}
+			}
+			return this.spikeBallVel;
+		}
+	}
+
+
+	protected override void waitEndBegin (float waitEndDuration)
+	{
+		base.waitEndBegin (waitEndDuration);
+		setWaitEndGoto (PlayerStates.TeamPrepare);
+	}
+
+	private int checkCanSpike(){
+		Player player = getPlayer();
+		PosVelSim posVelSim = player.getPosVelSim();
+		var ball = player.getMatch().volleyBall;
+		posVelSim.reset(ball.rigidbody.position, ball.rigidbody.velocity, 0f);
+		posVelSim.setY(spikeData.clickPos.y);
+		Vector3 forecastPoint = posVelSim.getPos();
+		float forcastTime = posVelSim.getTime();
+		posVelSim.reset(forecastPoint, standSpikeVel, 0f);
+		posVelSim.pushZ(0f);
+
+
+		var r = getPersonRotationAtClick(forecastPoint);
+		var p = getStandPosition(forecastPoint, r, spikeData.clickPos);
+		var personTime = maxTimeOfRunRotate(p, getPersonRotationAtClick(forecastPoint));
+		if(forcastTime < personTime + getAniPreTime())
+		{
+			return 0;
+		}
+
+		return 100;
+	}
+
+	public int getRecommendWeight(){
+		return checkCanSpike();
+	}
+}

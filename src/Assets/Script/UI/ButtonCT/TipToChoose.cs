@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class TipToChoose : MonoBehaviour {
+
+	public DragDetector dragDetector;
+	public GameObject  defenceShow;
+	public GameObject  spikeShow;
+	public GameObject  downHand;
+	public UIPlayTween  upHandShow;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	public void show(int tipCount){
+		Match.addDelayTask(Object =>{
+			dragDetector.registe(null,onDrag);
+		},2.0f,true);
+		Time.timeScale = 0.0f;
+		switch(tipCount){
+			case 1:
+				defenceShow.SetActiveRecursively(true);
+				break;
+			case 2:
+				spikeShow.SetActiveRecursively(true);
+				downHand.SetActiveRecursively(false);
+				upHandShow.Play(true);
+				break;
+			case 3:
+				defenceShow.SetActiveRecursively(true);
+				break;
+			default:
+				break;
+		}
+	}
+	
+	
+	public void onDrag(GameObject go, Vector2 delta){
+		dragDetector.unRegiste(null,onDrag);
+		hide();
+	}
+	
+	private void hide(){
+		Time.timeScale = 1.0f;
+		defenceShow.SetActiveRecursively(false);
+		spikeShow.SetActiveRecursively(false);
+	}
+	
+	
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+public class YouWinCT : MonoBehaviour
+{
+	public UIPlayTween winPlayTween;
+	private ParticleSystem myWinParticle;
+	private bool isPlay = false;
+	void Start()
+	{
+		myWinParticle = gameObject.GetComponent<ParticleSystem>();
+	}
+	
+	void Update()
+	{
+		if(isPlay)
+		if (myWinParticle.isPlaying == false)
+		{
+			winPlayTween.PlayCurrentTween();
+			isPlay = false;
+		}
+		
+	}
+	public void showEffect()
+	{
+		gameObject.SetActiveRecursively(true);
+		myWinParticle.Play();
+		isPlay = true;
+	}
+}
