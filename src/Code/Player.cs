@@ -14,6 +14,8 @@ public class Player : MatchBehavior
     public static readonly string MODEL_NAME_F = "nvren";
     public static readonly int FEMALE = 1;
     public static readonly int MALE = 0;
+    public static readonly int OPERATE_SHORT = 1;
+    public static readonly int OPERATE_LONG = 2;
     private static readonly string HAIRPARENT = "Head_M";
 
     private static readonly string[] womanHairs = new string[] { "womenHair/nvren_toufa_1", "womenHair/nvren_toufa_2", "womenHair/nvren_toufa_3", "womenHair/nvren_toufa_4", "womenHair/nvren_toufa_5", "womenHair/nvren_toufa_6" };
@@ -521,7 +523,7 @@ public class Player : MatchBehavior
     private void preMatchHandleEvent(MatchEvent e)
     {
         Match.MatchState mstate = e.match.getMatchState();
-        if (mstate != Match.MatchState.MATCH_STATE_MATCH_IN_PROGRESS)
+        if (mstate != Match.MatchState.IsPlaying)
         {
             return;
         }

@@ -440,7 +440,7 @@ public class Platform : MonoBehaviour {
 	public static bool videoCanShow = true;
 	public static bool videoClose = true;
 
-	public IEnumerator TakeScreenshot (Action onStart, Action<string> onFinish) {
+	public IEnumerator TakeScreenshot (System.Action onStart, Action<string> onFinish) {
 		// Notify start
 		if (onStart != null) {
 			onStart();

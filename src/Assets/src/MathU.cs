@@ -34,6 +34,11 @@ public class MathU
 		return d < 0.00001f;
     }
 	
+    public static float randF()
+    {
+		return randF(0f, 1f);
+    }
+	
     public static float randF(float min, float max)
     {
 		float start = Mathf.Min( min, max);

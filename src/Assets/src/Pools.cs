@@ -74,6 +74,11 @@ public class Pools
 		}
 	}
 	
+	public static void recycle<T>(T pooledObj) where T : Poolable
+	{
+		recycle((Poolable)pooledObj);
+	}
+	
 	public static void clearAllPooledObj()
 	{	
 		foreach (Type type in pools.Keys) {

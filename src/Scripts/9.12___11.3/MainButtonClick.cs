@@ -85,6 +85,25 @@ public class MainButtonClick : MonoBehaviour
 		Debug.Log("MainButtonclick");
 		ShowXTAFSS();
 	}
+	void Start()
+	{
+		UIEventListener.Get(optionButton).onClick = optionButtonClick;
+		UIEventListener.Get(optionReturnButton).onClick = optionButtonReturn;
+		UIEventListener.Get(saleButton).onClick = saleButtonClick;
+		UIEventListener.Get(moreGameButton).onClick = moreGameButtonClick;
+		UIEventListener.Get(quickGameButton).onClick = quickButtonClick;
+		UIEventListener.Get(challengeButton).onClick = challengeButtonClick;
+		UIEventListener.Get(targetButton).onClick = targetButtonClick;
+		UIEventListener.Get(targetReturnButton).onClick = targetReturnButtonClick;
+		UIEventListener.Get(coinPlusButton).onClick = coinPlusButtonClick;
+		UIEventListener.Get(diamondPlusButton).onClick = diamondPlusButtonClick;
+		UIEventListener.Get(creditsButton).onClick = creditsButtonClick;
+		UIEventListener.Get(easyButton).onClick = toPlaySence;
+		UIEventListener.Get(normalButton).onClick = toPlaySence;
+		UIEventListener.Get(difficultButton).onClick = toPlaySence;
+		UIEventListener.Get(legendButton).onClick = toPlaySence;
+		updateCoin_Dia();
+	}
     public void updateCoin_Dia()
     {
 		    coinNumber.text = PlayingData.getMyCoin().ToString();

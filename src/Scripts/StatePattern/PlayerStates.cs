@@ -115,7 +115,7 @@ public class PlayerStates : StateManager
     public void preMatchHandleEvent(MatchEvent e)
     {
         Match.MatchState matchState = getPlayer().getMatch().getMatchState();
-        if (matchState != Match.MatchState.RUNNING)
+        if (matchState != Match.MatchState.IsPlaying)
         {
             //根本没开始直接return
             return;

@@ -14,6 +14,10 @@ public class PosVelSim {
 		return player;
 	}
 
+	public void reset(Vector3 pos, Vector3 vel) {
+		reset(pos, vel, 0);
+	}
+
 	public void reset(Vector3 pos, Vector3 vel, float initTime) {
 		this.pos = pos;
 		this.vel = vel;

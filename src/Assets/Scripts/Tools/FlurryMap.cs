@@ -73,6 +73,7 @@ public class FlurryMap : MonoBehaviour {
 		
 		Land_land_game,	// 落地页面-落地  (14)
 		Land_rate,	// 落地页面-评价  (12)
+		item_fashionShoes = Buy_dress_1,
 	};
 	
 	static int flurryFirstEnter;
@@ -89,6 +90,10 @@ public class FlurryMap : MonoBehaviour {
 		flurryFirstEnter = PlayerPrefs.GetInt(flurryFirstEnterKey,1);
 	}
 	
+	public static void flurrySwitch(flurryState switchState){
+		flurrySwitch(switchState,0);
+	}
+
 	public static void flurrySwitch(flurryState switchState,int levelNumber){
 		
 		switch(switchState){

@@ -45,6 +45,9 @@ public class PlayingData : MonoBehaviour
 		rewardDiamond,rewardDiaType, skinMan, skinWoman, score, round
 	};
 	private static int[] teachState = new int[4];
+	public static readonly int TEACH_STATE_SERVE = (int)teachKey.serveTeach;
+	public static readonly int TEACH_STATE_SPIKE = (int)teachKey.spikeTeach;
+	public static readonly int NO_TEACH = 0;
 	public static bool isButtonSound = true;
 	public static string loadingScene = "LoadingScene";
 	public static bool isChooseLevel = true;

@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class AbstractClickBall : PlayerState {
 	public static readonly bool AUTOPLAY = false;
+	public static readonly int NORMAL_TIMING = 0;
+	public static readonly int GOOD_TIMING = 1;
+	public static readonly int PERFECT_TIMING = 2;
 
 
 	public class ClickData{
@@ -527,7 +530,7 @@ public class AbstractClickBall : PlayerState {
 			}
 			
 			Match.MatchState matchS = getPlayer().getMatch().getMatchState();
-			if(matchS!=Match.MatchState.Running && waitEndGoto!= PlayerStates.IdleBreathInt){
+			if(matchS!=Match.MatchState.IsPlaying && waitEndGoto!= PlayerStates.IdleBreathInt){
 				Debug.Log("match is over,  but wait end does not go to idle."+PlayerStates.getStateStr(waitEndGoto));
 				waitEndGoto = PlayerStates.IdleBreathInt;
 			}

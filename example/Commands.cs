@@ -1,0 +1,103 @@
+// The host's part: the player's commands (touches, keys, time) and the screen as text.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Commands
+	{
+		public const float FRAME = 1f / 30f;
+
+		public static void Run(string line, TextWriter output)
+		{
+			string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0)
+				return;
+			if (w[0] == "show") { Show(output); return; }
+			if (w[0] == "wait" && w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) { EngineHost.Run(seconds); return; }
+			if (w[0] == "net" && w.Length == 2 && (w[1] == "on" || w[1] == "off")) { EngineHost.SetNetwork(w[1] == "on"); return; }
+			if (w[0] == "key" && w.Length == 2 && w[1] == "escape") { EngineHost.PressKey(KeyCode.Escape); EngineHost.Frame(FRAME); return; }
+			if (w[0] == "quit") { EngineHost.Quit(); return; }
+			if (Array.IndexOf(new[] { "click", "press", "drag", "release", "swipe", "slide" }, w[0]) < 0 || w.Length < 2)
+			{
+				output.WriteLine("unknown command: " + line.Trim());
+				return;
+			}
+			GameObject go = Find(w[1]);
+			if (go == null)
+			{
+				output.WriteLine("no object named " + w[1]);
+				return;
+			}
+			float[] n = new float[w.Length - 2];
+			for (int i = 2; i < w.Length; i++)
+				if (!float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 2])) { output.WriteLine("not a number: " + w[i]); return; }
+			Vector2 xy = n.Length >= 2 ? new Vector2(n[0], n[1]) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+			switch (w[0])
+			{
+			case "click": UICamera.HostClick(go); break;
+			case "press": UICamera.HostPress(go, xy); break;
+			case "drag": UICamera.HostDrag(go, xy); break;
+			case "release": UICamera.HostRelease(go); break;
+			case "slide":
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider == null || n.Length < 1) { output.WriteLine("no slider value for " + w[1]); return; }
+				slider.value = n[0];
+				break;
+			case "swipe":
+				UICamera.HostPress(go, new Vector2(Screen.width / 2f, Screen.height / 4f));
+				for (int i = 0; i < 3; i++)
+				{
+					EngineHost.Frame(FRAME);
+					UICamera.HostDrag(go, xy / 3f);
+				}
+				UICamera.HostRelease(go);
+				break;
+			}
+			EngineHost.Frame(FRAME);
+		}
+
+		// An object by its path ("UI Root/Main/Play") or its name, an active one first.
+		public static GameObject Find(string name)
+		{
+			GameObject found = null;
+			foreach (GameObject go in EngineHost.AllObjects())
+			{
+				if (go == null || (name.Contains("/") ? !("/" + PathOf(go)).EndsWith("/" + name.TrimStart('/')) : go.name != name))
+					continue;
+				if (go.activeInHierarchy)
+					return go;
+				if (found == null)
+					found = go;
+			}
+			return found;
+		}
+
+		public static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+				path = t.name + "/" + path;
+			return path;
+		}
+
+		// The scene's name, then each active label and sprite as "path: text".
+		public static void Show(TextWriter output)
+		{
+			output.WriteLine("scene: " + Application.loadedLevelName);
+			foreach (GameObject go in EngineHost.AllObjects())
+			{
+				if (go == null || !go.activeInHierarchy)
+					continue;
+				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && label.enabled)
+					output.WriteLine(PathOf(go) + ": " + label.text);
+				UISprite sprite = go.GetComponent<UISprite>();
+				if (sprite != null && sprite.enabled)
+					output.WriteLine(PathOf(go) + ": [" + sprite.spriteName + "]");
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+// The host's part: a builder for each scene, as the Unity scenes hold their objects. Tests use the same builders.
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// A fresh engine on this data folder, the scene builders handed in, and the first scene loaded.
+		public static void Start(string persistentDataPath)
+		{
+			EngineHost.Reset(persistentDataPath);
+			EngineHost.AddScene(SceneSwitch.mainMenu, MainMenu);
+			EngineHost.AddScene(SceneSwitch.chooseMenu, ChooseMenu);
+			EngineHost.AddScene(PlayingData.loadingScene, LoadingScene);
+			EngineHost.AddScene(SceneSwitch.gameScene, GameScene);
+			Application.LoadLevel(SceneSwitch.mainMenu);
+		}
+
+		static void LoadingScene()
+		{
+			Kit.Fill(Kit.Add<LoadingCT>("UI Root/Loading"));
+		}
+	}
+}

@@ -1,0 +1,44 @@
+// Stand-in for Unity's Android bridge (AndroidJavaClass/AndroidJavaObject) together with the device side it talks to
+// (plain replacement; there is no Android device here). The activity answers the calls Platform makes: billing does
+// nothing (purchases stay unpaid), the daily-bonus index is the days since its own first day modulo 7, there is no
+// extra time (-1), the server time is the clock (ms); every other call does nothing.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject
+	{
+		const string FirstDayKey = "AndroidStandIn.bonusFirstDay";
+		readonly string className;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args)
+		{
+			object r = null;
+			if (methodName == "internalGetBonusCount")
+			{
+				int today = (int)(DateTime.Now.Date - DateTime.UnixEpoch).TotalDays;
+				if (!PlayerPrefs.HasKey(FirstDayKey)) PlayerPrefs.SetInt(FirstDayKey, today);
+				r = (today - PlayerPrefs.GetInt(FirstDayKey)) % 7;
+			}
+			else if (methodName == "internalGetTimeLeft") r = -1L;
+			else if (methodName == "internalGetServerTime") r = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+			return r == null ? default(T) : (T)Convert.ChangeType(r, typeof(T));
+		}
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) => default(T);
+		public T GetStatic<T>(string fieldName)
+		{
+			if (fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+			return default(T);
+		}
+		public override string ToString() => className;
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
