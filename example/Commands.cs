@@ -35,28 +35,25 @@ namespace Host
 			for (int i = 2; i < w.Length; i++)
 				if (!float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 2])) { output.WriteLine("not a number: " + w[i]); return; }
 			Vector2 xy = n.Length >= 2 ? new Vector2(n[0], n[1]) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+			if (w[0] == "slide" && (go.GetComponent<UISlider>() == null || n.Length < 1))
+			{
+				output.WriteLine("no slider value for " + w[1]);
+				return;
+			}
 			switch (w[0])
 			{
-			case "click": UICamera.HostClick(go); break;
-			case "press": UICamera.HostPress(go, xy); break;
-			case "drag": UICamera.HostDrag(go, xy); break;
-			case "release": UICamera.HostRelease(go); break;
-			case "slide":
-				UISlider slider = go.GetComponent<UISlider>();
-				if (slider == null || n.Length < 1) { output.WriteLine("no slider value for " + w[1]); return; }
-				slider.value = n[0];
-				break;
+			case "click": EngineHost.Frame(FRAME, () => UICamera.HostClick(go)); break;
+			case "press": EngineHost.Frame(FRAME, () => UICamera.HostPress(go, xy)); break;
+			case "drag": EngineHost.Frame(FRAME, () => UICamera.HostDrag(go, xy)); break;
+			case "release": EngineHost.Frame(FRAME, () => UICamera.HostRelease(go)); break;
+			case "slide": EngineHost.Frame(FRAME, () => go.GetComponent<UISlider>().value = n[0]); break;
 			case "swipe":
-				UICamera.HostPress(go, new Vector2(Screen.width / 2f, Screen.height / 4f));
+				EngineHost.Frame(FRAME, () => UICamera.HostPress(go, new Vector2(Screen.width / 2f, Screen.height / 4f)));
 				for (int i = 0; i < 3; i++)
-				{
-					EngineHost.Frame(FRAME);
-					UICamera.HostDrag(go, xy / 3f);
-				}
-				UICamera.HostRelease(go);
+					EngineHost.Frame(FRAME, () => UICamera.HostDrag(go, xy / 3f));
+				EngineHost.Frame(FRAME, () => UICamera.HostRelease(go));
 				break;
 			}
-			EngineHost.Frame(FRAME);
 		}
 
 		// An object by its path ("UI Root/Main/Play") or its name, an active one first.

@@ -14,6 +14,7 @@ namespace Host
 			EngineHost.AddScene(PlayingData.loadingScene, LoadingScene);
 			EngineHost.AddScene(SceneSwitch.gameScene, GameScene);
 			Application.LoadLevel(SceneSwitch.mainMenu);
+			EngineHost.Frame(Commands.FRAME);
 		}
 
 		static void LoadingScene()

@@ -51,7 +51,6 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) => Play(name);
 		public void CrossFade(string name, float fadeLength) => Play(name);
-		public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0; } }
 
 		internal void Advance(float dt)
 		{

@@ -51,7 +51,8 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += 1f / 30) Frame(1f / 30);
 		}
 
-		public static void Frame(float realDt)
+		// One frame; the player's touches of this frame (input) come after the Starts, as NGUI's UICamera handles them in its Update.
+		public static void Frame(float realDt, System.Action input = null)
 		{
 			inFrame = true;
 			try
@@ -63,6 +64,7 @@ namespace UnityEngine
 				keysNow.Clear(); keysNow.UnionWith(keysNext); keysNext.Clear();
 				foreach (var b in Behaviours())
 					if (!b.started && Live(b)) { b.started = true; var r = Send(b, "Start") as IEnumerator; if (r != null) ((MonoBehaviour)b).StartCoroutine(r); }
+				input?.Invoke();
 				fixedAccum += Time.deltaTime;
 				while (fixedAccum >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
 				{
@@ -125,7 +127,7 @@ namespace UnityEngine
 			}
 			if (m == null) return null;
 			try { return m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null); }
-			catch (TargetInvocationException e) { ExceptionCount++; Debug.LogError(e.InnerException); return null; }
+			catch (Exception e) { ExceptionCount++; Debug.LogError(e is TargetInvocationException t ? t.InnerException : e); return null; }
 		}
 
 		internal static void Wake(Behaviour b)

@@ -52,7 +52,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.dead) return t; return default(T); }
 		public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.dead) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T t && !c.dead) l.Add(t); return l.ToArray(); }
-		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var nodes = new List<GameObject>();

@@ -8,11 +8,8 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild => false;
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 	}
 
 	public class Texture : Object
@@ -20,7 +17,7 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Texture
 	{
@@ -56,13 +53,11 @@ namespace UnityEngine
 		float started = -1;
 		public bool isPlaying => started >= 0 && (loop || Time.time - started < duration);
 		public void Play() { started = Time.time; }
-		public void Stop() { started = -1; }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
-		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
+		public float fieldOfView = 60, near = 0.3f;
 	}
 
 	public class AudioClip : Object
@@ -74,7 +69,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop, mute;
+		public bool loop;
 		float startedAt = -1;
 		public bool isPlaying => startedAt >= 0 && (loop || clip == null || Time.realtimeSinceStartup - startedAt < clip.length);
 		public void Play()
@@ -82,7 +77,6 @@ namespace UnityEngine
 			startedAt = Time.realtimeSinceStartup;
 			Debug.Log("Audio: " + (clip != null ? clip.name : "(no clip)") + (loop ? " (loop)" : ""));
 		}
-		public void Stop() { startedAt = -1; }
 	}
 }
 

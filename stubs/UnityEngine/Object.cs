@@ -26,7 +26,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) { if (obj != null) EngineHost.MarkDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -41,13 +40,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			var o = Instantiate(original);
-			var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 		// Clones a GameObject (or a component's GameObject) with its children and components; fields inside the clone
 		// that point at objects/components of the original are pointed at their counterparts in the clone.
 		public static Object Instantiate(Object original)
@@ -147,7 +139,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value);
 		internal virtual void CloneFrom(Component original) { }

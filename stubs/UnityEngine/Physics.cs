@@ -9,12 +9,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public bool useGravity = true, isKinematic;
-		public float mass = 1;
 		[System.NonSerialized] internal HashSet<Collider> touching = new HashSet<Collider>();
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		internal override void CloneFrom(Component original) { touching = new HashSet<Collider>(); }
 	}
 
 	public class Collider : Component
@@ -37,21 +33,19 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => gameObject.transform;
-		public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		internal static void Step(float dt)
 		{
 			var boxes = EngineHost.Components<BoxCollider>();
 			foreach (var rb in EngineHost.Components<Rigidbody>())
 			{
-				if (rb.dead || rb.isKinematic) continue;
-				if (rb.useGravity) rb.velocity += gravity * dt;
+				if (rb.dead) continue;
+				rb.velocity += gravity * dt;
 				var t = rb.transform;
 				t.position += rb.velocity * dt;
 				if (rb.angularVelocity.sqrMagnitude > 0)

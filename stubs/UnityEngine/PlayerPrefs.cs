@@ -17,7 +17,7 @@ namespace UnityEngine
 			var f = FilePath;
 			s = f != null && File.Exists(f) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(f)) ?? new Store() : new Store();
 		}
-		public static void Save()
+		static void Save()
 		{
 			var f = FilePath;
 			if (f == null) return;
@@ -33,6 +33,5 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) => s.I.TryGetValue(key, out var v) ? v : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0) => s.F.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => s.S.TryGetValue(key, out var v) ? v : defaultValue;
-		public static void DeleteAll() { s = new Store(); Save(); }
 	}
 }

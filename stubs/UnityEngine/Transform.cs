@@ -13,7 +13,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p, bool worldPositionStays)
+		internal void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent) return;
 			Vector3 pos = position; Quaternion rot = rotation;
@@ -26,7 +26,6 @@ namespace UnityEngine
 			if (worldPositionStays) { position = pos; rotation = rot; }
 		}
 		internal void Detach() { _parent?.children.Remove(this); _parent = null; }
-		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -58,10 +57,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -75,10 +70,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 	}
 }

@@ -103,6 +103,8 @@ public class MainButtonClick : MonoBehaviour
 		UIEventListener.Get(difficultButton).onClick = toPlaySence;
 		UIEventListener.Get(legendButton).onClick = toPlaySence;
 		updateCoin_Dia();
+		if(Audio.instance)
+			Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MAIN_UI_BACK);
 	}
     public void updateCoin_Dia()
     {

@@ -22,6 +22,8 @@ public class MenuButtonClick : MonoBehaviour
 	void Start()
 	{
 		updateCoin_Dia();
+		if(Audio.instance)
+			Audio.instance.playSound(Audio.STATE_AUDIO_NAME.MAIN_UI_BACK);
 	}
 	
 	public void updateCoin_Dia()
