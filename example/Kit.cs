@@ -23,6 +23,7 @@ namespace Host
 				{
 					child = new GameObject(names[i]).transform;
 					child.parent = at;
+					child.localPosition = Vector3.zero;
 				}
 				at = child;
 			}

@@ -17,18 +17,23 @@ namespace Host
 				if (f.FieldType == typeof(AudioClip))
 					f.SetValue(audio, new AudioClip { name = f.Name });
 
-			// the beach: the sand (wider than the 8 x 16 court, so balls out of it land too) and the net, its top 2.43 high
+			// the beach: the sand (far wider than the 8 x 16 court: balls out of it land too, and a landed ball, which
+			// slides on without friction here, stays on it) and the net, its top 2.43 high
 			BoxCollider floor = Kit.Add<BoxCollider>("Floor"), net = Kit.Add<BoxCollider>("GroundDivider");
 			floor.center = new Vector3(0, -0.5f, 0);
-			floor.size = new Vector3(60, 1, 60);
+			floor.size = new Vector3(1e6f, 1, 1e6f);
 			net.center = new Vector3(0, 1.93f, 0);
 			net.size = new Vector3(10, 1, 0.1f);
 
 			Stage stage = Kit.Add<Stage>("Stage");
 			Match match = Kit.Add<Match>("Stage/Match");
-			GameObject camera = Kit.Add("Stage/Main Camera", typeof(Camera), typeof(CameraController));
-			camera.transform.position = new Vector3(0, 6, 16);
-			match.myCamera = camera.GetComponent<CameraController>();
+			for (int i = 0; i < 6; i++)
+			{
+				match.manSkin[i] = Resources.Load("ManSkin/" + (i + 1)) as Texture;
+				match.womanSkin[i] = Resources.Load("WomanSkin/" + (i + 1)) as Texture;
+			}
+			match.myCamera = Kit.Add<CameraController>("Stage/Main Camera");
+			match.myCamera.gameObject.AddComponent<Camera>();
 			Kit.Add<ParticleSystem>("Stage/SandEffect");
 			Kit.Add<ParticleSystem>("Stage/HitEffect");
 
@@ -81,8 +86,8 @@ namespace Host
 
 			// the referee on his chair beside the net
 			match.referee = Kit.Add<Referee>("Stage/Referee");
-			match.referee.transform.position = new Vector3(5.5f, 0, 0);
 			Kit.Clips(Kit.Add("Stage/Referee/caipan"), Referee.liftLeftHand, 1.5f, Referee.liftRightHand, 1.5f, Referee.lookLeft, 1f, Referee.lookRight, 1f);
+			match.referee.transform.position = new Vector3(5.5f, 0, 0);
 
 			// the screen: scores, rounds, flags, the swipe area with its timing bar and touch trails, the tips
 			GameUI ui = Kit.Add<GameUI>("UI Root");
@@ -95,6 +100,7 @@ namespace Host
 			trails.dragDetector = drag;
 			Kit.Add<TrailRenderer>("Stage/Main Camera/ScreenTrails/Trail0").enabled = false;
 			Kit.Add<TrailRenderer>("Stage/Main Camera/ScreenTrails/Trail1").enabled = false;
+			match.myCamera.transform.position = new Vector3(0, 6, 16);
 			ui.dragHint = Kit.Fill(Kit.Add<DragHint>(U + "DragHint"));
 			Sprite(ui.dragHint.gameObject, "timingBar");
 			match.touchToStart = ui.tipToStart = Kit.Add<TouchToStart>(U + "TouchToStart");
@@ -151,14 +157,8 @@ namespace Host
 			Kit.Add(F + "coinReward", typeof(UITexture));
 			Kit.Add(F + "diamondReward", typeof(UITexture));
 			FailPanel fail = ui.myFail;
-			fail.myTeamFlag = Kit.Add<UISprite>(F + "myTeamFlag");
-			fail.oppoTeamFlag = Kit.Add<UISprite>(F + "oppoTeamFlag");
-			fail.myScore = Kit.Add<UILabel>(F + "myScore");
-			fail.oppoScore = Kit.Add<UILabel>(F + "oppoScore");
-			fail.rewardNumber = Kit.Add<UILabel>(F + "rewardNumber");
-			fail.coinReward = Kit.Add(F + "coinReward");
-			fail.diamondReward = Kit.Add(F + "diamondReward");
-			fail.buttonArea = Kit.Add(F + "buttonArea");
+			foreach (FieldInfo f in typeof(FailPanel).GetFields())
+				f.SetValue(fail, f.FieldType == typeof(GameObject) ? Kit.Add(F + f.Name) : (object)Kit.Add(F + f.Name, f.FieldType).GetComponent(f.FieldType));
 			Tween(fail.gameObject, board);
 			Tween(fail.buttonArea, fail.buttonArea);
 			ui.failRetryButton = Sprite(Kit.Add(F + "buttonArea/RetryButton"), "retry");

@@ -467,7 +467,7 @@ public class Player : MatchBehavior
             // 过场也用到Player, 要先判断level是否大于24
             if (PlayingData.levelNumber >= 25)
             {
-                if (PlayingData.levelOrder[PlayingData.quickNumber].Equals(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[0]))
+                if (PlayingData.levelOrder[PlayingData.quickNumber].Split(GlobalDefine.Data_Little_Symbol)[0].Equals(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[0]))
                 {
                     this.manClothObj.material.mainTexture = Resources.Load("ManCloth/" + PlayingData.levelOrder[25].Split(GlobalDefine.Data_Little_Symbol)[0]) as Texture;
                     this.womanClothObj.material.mainTexture = Resources.Load("WomanCloth/" + PlayingData.levelOrder[25].Split(GlobalDefine.Data_Little_Symbol)[0]) as Texture;
@@ -480,7 +480,7 @@ public class Player : MatchBehavior
             }
             else
             {
-                if (PlayingData.levelOrder[PlayingData.levelNumber].Equals(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[0]))
+                if (PlayingData.levelOrder[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol)[0].Equals(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[0]))
                 {
                     this.manClothObj.material.mainTexture = Resources.Load("ManCloth/" + PlayingData.levelOrder[25].Split(GlobalDefine.Data_Little_Symbol)[0]) as Texture;
                     this.womanClothObj.material.mainTexture = Resources.Load("WomanCloth/" + PlayingData.levelOrder[25].Split(GlobalDefine.Data_Little_Symbol)[0]) as Texture;

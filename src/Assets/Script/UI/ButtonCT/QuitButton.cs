@@ -15,6 +15,7 @@ public class QuitButton : MonoBehaviour {
 		}else{
 			PlayingData.toScene = SceneSwitch.chooseMenu;
 		}
+		Time.timeScale = 1;
 		sceneSwitch.switchToScene(PlayingData.loadingScene);
 	}
 }

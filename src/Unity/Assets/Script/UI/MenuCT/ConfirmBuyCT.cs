@@ -49,6 +49,7 @@ public class ConfirmBuyCT : MonoBehaviour {
 	
 	public void closeConfirmUI(){
 		gameObject.SetActiveRecursively(false);
+		confirmClickFun = null;
 		Debug.Log("ConfirmBuyClose");
 	}
 	
