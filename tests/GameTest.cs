@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
 	{
 		if (value is Array array)
 			return array.Clone();
-		if (value is System.Collections.IList && value.GetType().IsGenericType)
+		if ((value is System.Collections.IList || value is System.Collections.IDictionary) && value.GetType().IsGenericType)
 			return Activator.CreateInstance(value.GetType(), value);
 		return value;
 	}

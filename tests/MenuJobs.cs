@@ -29,15 +29,18 @@ public class MenuJobs : GameTest
 	static AudioSource Sound(string name) => Commands.Find("Audio/" + name).GetComponent<AudioSource>();
 
 	[Fact]
-	public void Job01_StartShowsMoneyEnergyAndFirstComeHint()
+	public void Job01_StartShowsMoneyEnergyCountdownAndFirstComeHint()
 	{
-		Start(() => { PlayerPrefs.SetFloat("mycoin", 120); PlayerPrefs.SetFloat("mydiamond", 45); PlayerPrefs.SetFloat("energyNumber", 14.5f); });
+		Start(() => { PlayerPrefs.SetFloat("mycoin", 120); PlayerPrefs.SetFloat("mydiamond", 45); PlayerPrefs.SetFloat("energyNumber", 14.9f); });
 		Assert.Equal("120", Text("TopBar/coinNumber"));
 		Assert.Equal("45", Text("TopBar/diamondNumber"));
 		Assert.Equal("14/15", Text("energyNumLabel"));
-		Assert.Equal("02:29", Text("energyTimeLabel"));
+		Assert.Equal("00:29", Text("energyTimeLabel"));
 		Assert.True(Shown("Teach/challengeCT/firstComeCT"));
 		Assert.False(Shown("Teach/quickGameCT"));
+		Do("wait 340"); // the countdown ends at the cap, which holds
+		Assert.Equal("15/15", Text("energyNumLabel"));
+		Assert.Equal("", Text("energyTimeLabel"));
 	}
 
 	[Fact]
@@ -69,13 +72,9 @@ public class MenuJobs : GameTest
 		Assert.False(Shown("noEnergyUI"));
 		Assert.Equal("2/15", Text("energyNumLabel"));
 		Assert.Equal("04:59", Text("energyTimeLabel"));
-		var w = System.Diagnostics.Stopwatch.StartNew();
-		Do("wait 300");
-		Console.WriteLine("WAIT300 " + w.ElapsedMilliseconds);
-		Assert.Equal("3/15", Text("energyNumLabel"));
 		Do("click quickGameButton", "click normal2");
 		Assert.Equal("LoadingScene", Application.loadedLevelName);
-		Assert.Equal(1f, PlayerPrefs.GetFloat("energyNumber"), 1);
+		Assert.InRange(PlayerPrefs.GetFloat("energyNumber"), 0f, 0.01f);
 	}
 
 	[Fact]
@@ -184,7 +183,7 @@ public class MenuJobs : GameTest
 		Do("key escape");
 		Assert.Equal("Are you sure to exit the game?", Text("myConfirmBuyCT/BJ/Label"));
 		Assert.False(EngineHost.QuitRequested);
-		Do("wait 0.1", "click BJ/Yes");
+		Do("click BJ/Yes");
 		Assert.True(EngineHost.QuitRequested);
 	}
 
@@ -199,6 +198,9 @@ public class MenuJobs : GameTest
 		Do("wait 1");
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Assert.Equal(28, PlayingData.levelNumber);
+		Assert.Equal("Brazil", Text("myTeamCountryName"));
+		Assert.NotEqual("Brazil", Text("oppoTeamCountryName"));
+		Assert.NotEqual("", Text("oppoTeamCountryName"));
 		Assert.Equal(13f, PlayerPrefs.GetFloat("energyNumber"), 2);
 	}
 
