@@ -1,5 +1,4 @@
 // The host's part: the choose menu scene's objects, as the Unity scene holds them.
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -10,12 +9,7 @@ namespace Host
 		{
 			const string R = "UI Root/ChooseMenu/";
 			Kit.Add<PlayingData>("PlayingData");
-			Audio audio = Kit.Fill(Kit.Add<Audio>("Audio"));
-			foreach (Transform t in audio.transform)
-				t.gameObject.AddComponent<AudioSource>();
-			foreach (FieldInfo f in typeof(Audio).GetFields())
-				if (f.FieldType == typeof(AudioClip))
-					f.SetValue(audio, new AudioClip { name = f.Name });
+			AddAudio();
 
 			// the two player models: body and cloth renderers, the head bone that holds the hair
 			GameObject[] models = { Kit.Add("P1/nanren"), Kit.Add("P2/nvren") };

@@ -10,12 +10,7 @@ namespace Host
 		{
 			const string U = "UI Root/";
 			Kit.Add<PlayingData>("PlayingData");
-			Audio audio = Kit.Fill(Kit.Add<Audio>("Audio"));
-			foreach (Transform t in audio.transform)
-				t.gameObject.AddComponent<AudioSource>();
-			foreach (FieldInfo f in typeof(Audio).GetFields())
-				if (f.FieldType == typeof(AudioClip))
-					f.SetValue(audio, new AudioClip { name = f.Name });
+			AddAudio();
 
 			// the beach: the sand (far wider than the 8 x 16 court: balls out of it land too, and a landed ball, which
 			// slides on without friction here, stays on it) and the net, its top 2.43 high

@@ -1,5 +1,4 @@
 // The host's part: the main menu scene's objects, as the Unity scene holds them.
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -11,12 +10,7 @@ namespace Host
 			const string M = "UI Root/Menu/";
 			Kit.Add<Platform>("Platform");
 			Kit.Add("PlayingData", typeof(PlayingData), typeof(GamingData));
-			Audio audio = Kit.Fill(Kit.Add<Audio>("Audio"));
-			foreach (Transform t in audio.transform)
-				t.gameObject.AddComponent<AudioSource>();
-			foreach (FieldInfo f in typeof(Audio).GetFields())
-				if (f.FieldType == typeof(AudioClip))
-					f.SetValue(audio, new AudioClip { name = f.Name });
+			AddAudio();
 
 			// the prefabs (assets, not in the scene): a daily task row, an achievement row, a flying coin and diamond
 			GameObject prefabs = Kit.Add("Prefabs");

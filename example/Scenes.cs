@@ -1,4 +1,5 @@
 // The host's part: a builder for each scene, as the Unity scenes hold their objects. Tests use the same builders.
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -15,6 +16,17 @@ namespace Host
 			EngineHost.AddScene(SceneSwitch.gameScene, GameScene);
 			Application.LoadLevel(SceneSwitch.mainMenu);
 			EngineHost.Frame(Commands.FRAME);
+		}
+
+		// The scene's sounds: an AudioSource for each sound of Audio, with its clip.
+		static void AddAudio()
+		{
+			Audio audio = Kit.Fill(Kit.Add<Audio>("Audio"));
+			foreach (Transform t in audio.transform)
+				t.gameObject.AddComponent<AudioSource>();
+			foreach (FieldInfo f in typeof(Audio).GetFields())
+				if (f.FieldType == typeof(AudioClip))
+					f.SetValue(audio, new AudioClip { name = f.Name });
 		}
 
 		static void LoadingScene()
