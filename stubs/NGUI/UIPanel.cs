@@ -63,13 +63,9 @@ public class UICenterOnClick : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public enum Sorting { None, ByNumber }
-	public enum Arrangement { Horizontal, Vertical }
 
 	public Sorting sorting = Sorting.None;
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public int maxPerLine;
 
 	static int Number(Transform t)
 	{
@@ -87,12 +83,7 @@ public class UIGrid : MonoBehaviour
 			List<Transform> order = new List<Transform>(list);
 			list.Sort((a, b) => Number(a) != Number(b) ? Number(a).CompareTo(Number(b)) : order.IndexOf(a).CompareTo(order.IndexOf(b)));
 		}
-		int x = 0, y = 0;
-		foreach (Transform t in list)
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-		}
+		for (int i = 0; i < list.Count; i++)
+			list[i].localPosition = new Vector3(cellWidth * i, 0f, list[i].localPosition.z);
 	}
 }
