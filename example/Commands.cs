@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -80,7 +81,8 @@ namespace Host
 			return path;
 		}
 
-		// The scene's name, then each active label and sprite as "path: text".
+		// The scene's name, then for each active object: its label as "path: text", its sprite as "path: [name]", its slider as
+		// "path: [slider 0.40]", its animation's playing clips as "path: (clip, clip)", its enabled trail or its camera with the position.
 		public static void Show(TextWriter output)
 		{
 			output.WriteLine("scene: " + Application.loadedLevelName);
@@ -94,6 +96,17 @@ namespace Host
 				UISprite sprite = go.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled)
 					output.WriteLine(PathOf(go) + ": [" + sprite.spriteName + "]");
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null)
+					output.WriteLine(PathOf(go) + ": [slider " + slider.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
+				Animation animation = go.GetComponent<Animation>();
+				if (animation != null && animation.isPlaying)
+					output.WriteLine(PathOf(go) + ": (" + string.Join(", ", animation.Cast<AnimationState>().Where(s => s.enabled).Select(s => s.name)) + ")");
+				TrailRenderer trail = go.GetComponent<TrailRenderer>();
+				if (trail != null && trail.enabled)
+					output.WriteLine(PathOf(go) + ": trail at " + go.transform.position);
+				if (go.GetComponent<Camera>() != null)
+					output.WriteLine(PathOf(go) + ": camera at " + go.transform.position);
 			}
 		}
 	}

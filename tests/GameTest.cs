@@ -33,14 +33,20 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		// each test is a fresh program
-		foreach ((FieldInfo field, object value) in initial)
-			field.SetValue(null, Copy(value));
+		Fresh();
 		EngineHost.Reset(data);
 	}
 
-	// Starts the game (the main menu) on the data folder, after the given PlayerPrefs presets.
+	static void Fresh()
+	{
+		foreach ((FieldInfo field, object value) in initial)
+			field.SetValue(null, Copy(value));
+	}
+
+	// Starts the game (the main menu) on the data folder as a fresh program, after the given PlayerPrefs presets.
 	protected void Start(System.Action presets = null)
 	{
+		Fresh();
 		presets?.Invoke();
 		Scenes.Start(data);
 	}

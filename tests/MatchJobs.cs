@@ -1,5 +1,5 @@
 // Jobs 14-19 through a match, entered from the main menu as a player: challenge (the tutorial level) or quick game.
-// MathU.rand (the game's AI, the players' runs, the ball's paths) is seeded before the game starts, so each run repeats.
+// MathU.rand (the game's AI, the players' runs, the ball's paths) and Random (the opponent, the AI's tips) are seeded before the game starts, so each run repeats.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,7 +14,7 @@ public class MatchJobs : GameTest
 	// the first challenge level (the tutorial: 3 points, one round), Brazil against Egypt
 	void Challenge()
 	{
-		Start(() => MathU.rand = new System.Random(1));
+		Start(() => { MathU.rand = new System.Random(1); Random.seed = 1; });
 		Do("click challengeButton", "wait 1", "click Next", "click ConfirmCountry/Yes", "click Next", "click Next", "wait 1");
 	}
 
@@ -24,6 +24,7 @@ public class MatchJobs : GameTest
 		Start(() =>
 		{
 			MathU.rand = new System.Random(1);
+			Random.seed = 1;
 			PlayerPrefs.SetInt("chooseedCountry", 0);
 			foreach (string key in new[] { "challengeCT", "firstComeCT", "quickGameCT", "serveTeach", "digTeach", "spikeTeach", "receiveTeach" })
 				PlayerPrefs.SetInt(key, 1);

@@ -75,6 +75,10 @@ public class MenuJobs : GameTest
 		Do("click quickGameButton", "click normal2");
 		Assert.Equal("LoadingScene", Application.loadedLevelName);
 		Assert.InRange(PlayerPrefs.GetFloat("energyNumber"), 0f, 0.01f);
+		Do("quit");
+		// started again after 10 minutes away: the activity hands the time to the game, one energy per 300 s
+		Start(() => PlayerPrefs.SetString("AndroidStandIn.quitTime", (DateTimeOffset.Now.ToUnixTimeMilliseconds() - 600000).ToString()));
+		Assert.Equal("2/15", Text("energyNumLabel"));
 	}
 
 	[Fact]
@@ -89,7 +93,14 @@ public class MenuJobs : GameTest
 		Do("click DailyBonus/1");
 		Assert.Equal("200", Text("TopBar/coinNumber"));
 		Assert.True(Shown("DailyBonus/1/Done"));
-		Do("click DailyBonus/1", "click DailyBonus/2");
+		Do("click DailyBonus/1", "click DailyBonus/2", "quit");
+		Assert.Equal("200", Text("TopBar/coinNumber"));
+		// started again the same day: today's reward stays taken
+		Start();
+		Do("click targetButton");
+		Assert.True(Shown("DailyBonus/1/Done"));
+		Assert.False(Shown("DailyBonus/1/TodayReward"));
+		Do("click DailyBonus/1");
 		Assert.Equal("200", Text("TopBar/coinNumber"));
 	}
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public float normalizedTime { get { return clip.length > 0 ? time / clip.length : 0; } set { time = value * clip.length; } }
 	}
 
-	public class Animation : Behaviour
+	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
 		[System.NonSerialized] List<AnimationState> states = new List<AnimationState>();
 		WrapMode _wrapMode;
@@ -38,6 +38,7 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { foreach (var s in states) if (s.name == name) return s; return null; } }
 		public bool isPlaying { get { foreach (var s in states) if (s.enabled) return true; return false; } }
 		public bool IsPlaying(string name) => this[name]?.enabled == true;
+		public System.Collections.IEnumerator GetEnumerator() => states.GetEnumerator(); // its states, as Unity's foreach gives them
 
 		// Starts the clip (from the start unless it is already playing) and stops the others of its layer.
 		public bool Play(string name)

@@ -42,7 +42,6 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Application.persistentDataPath = persistentDataPath;
 			Resources.cache.Clear();
-			Random.seed = 1;
 			PlayerPrefs.Load();
 		}
 
@@ -96,6 +95,7 @@ namespace UnityEngine
 			foreach (var b in Behaviours()) if (b.awoken && !b.dead && b.gameObject.activeInHierarchy) Send(b, "OnApplicationPause", true);
 			foreach (var b in Behaviours()) if (b.awoken && !b.dead && b.gameObject.activeInHierarchy) Send(b, "OnApplicationQuit");
 			FlushDestroy();
+			AndroidJavaObject.Stopped();
 		}
 
 		// ---- engine internals ----

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Debug, rendering, sound, particles and camera (plain replacement; Unity is not to be had here).
-// Nothing is drawn or heard: these keep their state; AudioSource.Play logs the clip through Debug.Log.
+// Nothing is drawn or heard: these keep their state; AudioSource.Play logs the clip and its volume through Debug.Log.
 using System;
 
 namespace UnityEngine
@@ -75,7 +75,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			startedAt = Time.realtimeSinceStartup;
-			Debug.Log("Audio: " + (clip != null ? clip.name : "(no clip)") + (loop ? " (loop)" : ""));
+			Debug.Log("Audio: " + (clip != null ? clip.name : "(no clip)") + " at " + volume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + (loop ? " (loop)" : ""));
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace UnityEngine
 			File.WriteAllText(f, JsonSerializer.Serialize(s));
 		}
 		static void Remove(string key) { s.I.Remove(key); s.F.Remove(key); s.S.Remove(key); }
+		internal static void DeleteKey(string key) { Remove(key); Save(); }
 
 		public static bool HasKey(string key) => s.I.ContainsKey(key) || s.F.ContainsKey(key) || s.S.ContainsKey(key);
 		public static void SetInt(string key, int value) { Remove(key); s.I[key] = value; Save(); }
