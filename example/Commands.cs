@@ -26,19 +26,24 @@ namespace Host
 				output.WriteLine("unknown command: " + line.Trim());
 				return;
 			}
-			GameObject go = Find(w[1]);
+			// the object's name may hold spaces ("UI Root/Main/Play"): the longest run of words that names one, then the numbers
+			int words = w.Length - 1;
+			while (words > 1 && Find(string.Join(" ", w, 1, words)) == null)
+				words--;
+			string name = string.Join(" ", w, 1, words);
+			GameObject go = Find(name);
 			if (go == null)
 			{
-				output.WriteLine("no object named " + w[1]);
+				output.WriteLine("no object named " + name);
 				return;
 			}
-			float[] n = new float[w.Length - 2];
-			for (int i = 2; i < w.Length; i++)
-				if (!float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 2])) { output.WriteLine("not a number: " + w[i]); return; }
+			float[] n = new float[w.Length - 1 - words];
+			for (int i = 1 + words; i < w.Length; i++)
+				if (!float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 1 - words])) { output.WriteLine("not a number: " + w[i]); return; }
 			Vector2 xy = n.Length >= 2 ? new Vector2(n[0], n[1]) : new Vector2(Screen.width / 2f, Screen.height / 2f);
 			if (w[0] == "slide" && (go.GetComponent<UISlider>() == null || n.Length < 1))
 			{
-				output.WriteLine("no slider value for " + w[1]);
+				output.WriteLine("no slider value for " + name);
 				return;
 			}
 			switch (w[0])

@@ -53,6 +53,8 @@ namespace Host
 				Player player = Kit.Add<Player>(Commands.PathOf(team.gameObject) + "/Player" + names[i]);
 				string p = Commands.PathOf(player.gameObject) + "/";
 				player.team = team;
+				player.floatYellow = 10; // the bonus of a good (yellow) and a perfect (green) touch, in points of the property range
+				player.floatGreen = 20;
 				player.shadow = Kit.Add(p + "shadow", typeof(ShadowRotate));
 				player.manSkinObj = Kit.Add<SkinnedMeshRenderer>(p + Player.MODEL_NAME_M + "/body");
 				player.manClothObj = Kit.Add<SkinnedMeshRenderer>(p + Player.MODEL_NAME_M + "/cloth");
@@ -171,7 +173,7 @@ namespace Host
 
 			Kit.Fill(ui);
 			Kit.Fill(stage);
-			Kit.Hide(ui.tipToServe.gameObject, tip.defenceShow, tip.spikeShow, ui.pausePanelUI, win.gameObject, win.buttonArea,
+			Kit.Hide(ui.tipToServe.gameObject, tip.defenceShow, tip.spikeShow, ui.pausePanelUI, win.gameObject, win.buttonArea, youWin.gameObject,
 				board, fail.buttonArea, noEnergy.noEnergyUI, ui.rateUI);
 
 			GameObject Sprite(GameObject go, string spriteName)

@@ -246,7 +246,7 @@ public partial class ChooseMenuRoot : MonoBehaviour
 			return;
 		}
 		if(chooseLevel.active){
-
+			Platform.HideFeatureView();
 			chooseLevel.SetActiveRecursively(false);
 			currentPerson.SetActiveRecursively(true);
 		}else{

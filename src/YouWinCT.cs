@@ -4,7 +4,7 @@ public class YouWinCT : MonoBehaviour
 	public UIPlayTween winPlayTween;
 	private ParticleSystem myWinParticle;
 	private bool isPlay = false;
-	void Start()
+	void Awake()
 	{
 		myWinParticle = gameObject.GetComponent<ParticleSystem>();
 	}

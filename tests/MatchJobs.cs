@@ -126,6 +126,9 @@ public class MatchJobs : GameTest
 		Assert.Equal(stood, Time.time);
 		Do(Hit);
 		Assert.False(Shown("TipToServe"));
+		Transform ball = Commands.Find("VolleyBall").transform, shadow = Commands.Find("BallShadow").transform;
+		Until(() => ball.position.y > 3, "wait 0.033");
+		Assert.True(shadow.localScale.x < 1.3f, shadow.localScale.ToString()); // the higher the ball, the smaller its shadow
 		Do("wait 1");
 		Assert.True(Get<Rigidbody>("VolleyBall").velocity.z < -5);
 		Assert.Equal(1, PlayerPrefs.GetInt("serveTeach"));

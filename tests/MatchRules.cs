@@ -211,10 +211,39 @@ public class MatchRules : GameTest
 		Assert.Equal(0.3f, Player.getAttackPro(red, blue, 0.01f, false), 4); // the range is at least 0.05
 		Assert.Equal(0.55f, Player.getAttackPro(blue, red, 2, false), 4);    // and at most 1
 		Assert.Equal(1f, Player.getAttackPro(blue, red, 0.05f, false), 4);
+		red.setOperateLevel(Player.OPERATE_SHORT); // a good touch: attack 18 + 10 %; a perfect one: + 20 %
+		Assert.Equal(0.499f, Player.getAttackPro(red, blue, 1, false), 4);
+		red.setOperateLevel(Player.OPERATE_LONG);
+		Assert.Equal(0.508f, Player.getAttackPro(red, blue, 1, false), 4);
 		red.setOperateLevel(Player.OPERATE_LONG);
 		blue.setOperateLevel(Player.OPERATE_SHORT);
 		Player.getAttackPro(red, blue, 1, true);
 		Assert.Equal(0, red.getOperateLevel() + blue.getOperateLevel()); // cleared after use
+	}
+
+	[Fact]
+	public void RunTo_TurnsAtThePlayersSpeedWhenGivenNone_EndsWithOrWithoutACallBack()
+	{
+		Player p = Game().redTeam.player1;
+		Quaternion turned = p.transform.rotation * Quaternion.Euler(0, 90, 0);
+		int ended = 0;
+		RunTo run = new RunTo();
+		run.init(p, 2, 0, p.transform.position + p.transform.rotation * Vector3.forward, turned, () => ended++, false, null, 0); // no turn speed: the player's
+		for (int i = 0; i < 90 && ended == 0; i++)
+			Frame(run);
+		Assert.Equal(1, ended);
+		Assert.True(Quaternion.Angle(turned, p.transform.rotation) < 0.1f);
+		run = new RunTo();
+		run.init(p, 2, -1, p.transform.position - p.transform.rotation * Vector3.forward, p.transform.rotation, null, false, null, 0);
+		for (int i = 0; i < 90; i++)
+			Frame(run);
+		Assert.False(run.isRunning()); // ended, with nobody to call back
+
+		static void Frame(RunTo run)
+		{
+			run.updateRunTo();
+			EngineHost.Frame(1 / 30f);
+		}
 	}
 
 	static void Near(Vector3 expected, Vector3 actual)

@@ -161,6 +161,8 @@ public class MenuJobs : GameTest
 		Assert.False(Shown("shezhiUI"));
 		Assert.Equal(0.4f, PlayerPrefs.GetFloat("soundsEffect"));
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("musicBackground"));
+		Do("click optionButton", "slide soundsEffect 1", "click optionReturnButton"); // back to full
+		Assert.Equal(1f, PlayerPrefs.GetFloat("soundsEffect"));
 	}
 
 	[Fact]

@@ -68,8 +68,8 @@ public class Player : MatchBehavior
 
     private string[] des;
 
-    public readonly float floatGreen;
-    public readonly float floatYellow;
+    public float floatGreen;
+    public float floatYellow;
 
     private int operateLevel;
 

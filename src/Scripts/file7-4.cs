@@ -43,7 +43,7 @@ public class RunTo {
 		delayTime = Mathf.Clamp(delayTime, 0, float.MaxValue);
 		this.rSpeed = rSpeed;
 		if(rSpeed <= 0){
-			rSpeed = player.getRawRotateSpeed();
+			rSpeed = this.rSpeed = player.getRawRotateSpeed();
 		}
 		// 开始执行
 		runToIsExecuting = true;
@@ -84,9 +84,9 @@ public class RunTo {
 	}
 	
 	private void checkRunToEnded() {
-		if (this.runCallBack != null && moveEnded && rotateEnded) {
+		if (moveEnded && rotateEnded) {
 			runToIsExecuting = false;
-			runCallBack();
+			if (this.runCallBack != null) { runCallBack(); }
 		}
 	}
 

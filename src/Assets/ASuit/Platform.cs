@@ -458,6 +458,7 @@ public class Platform : MonoBehaviour {
 		tex.Apply();
 		// Encode texture into PNG
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 		// Write to a file in the persistent data folder
 		string imagePath = Application.persistentDataPath + "/" + DateTime.Now.ToFileTime().ToString() + ".png";
 		System.IO.File.WriteAllBytes(imagePath, screenshot);

@@ -27,8 +27,8 @@ public class ActionHolder
 		actions.Remove( action);
 		action.actionRemoved( completed);
 		System.Type poolableType = typeof( Pools.Poolable);
-		if ( poolableType.IsInstanceOfType( this)){
-			Pools.recycle( this as Pools.Poolable);
+		if ( poolableType.IsInstanceOfType( action)){
+			Pools.recycle( action as Pools.Poolable);
 		}
 	}
 	List<Action> tempActions = new List<Action>();

@@ -68,7 +68,8 @@ public class Pools
 	public static void recycle(Poolable pooledObj)
 	{
 		Type type = pooledObj.GetType();
-		Pool pool = pools[type];
+		Pool pool;
+		pools.TryGetValue(type, out pool);
 		if ( pool != null){
 			pool.recycle( pooledObj);
 		}

@@ -39,12 +39,12 @@ public partial class EnergyCT : MonoBehaviour {
 		
 		if(energyPlusButton != null){
 			UIEventListener.Get(energyPlusButton).onClick = energyPlusButtonClick;
-		}
 		
 		energyPlusButton.SetActiveRecursively(true);
 		
 		if(MainButtonClick.instance){
 			energyPlusButton.SetActiveRecursively(false);
+		}
 		}
 	}
 	

@@ -56,7 +56,6 @@ public class MoneyFlyAction : MonoBehaviour {
 			obj.SetActiveRecursively(false);
 			owner.freeObjs.Add(obj);
 			obj = null;
-			Pools.recycle(this);
 		}
 	}
 	

@@ -269,7 +269,7 @@ public abstract class PlayerState : UpdatableState
     protected float defaultFixRunSpeed(float rawSpeed, Vector3 fromPos, Vector3 toPos)
     {
         float dis = (toPos - fromPos).magnitude;
-        float duration = dis / getMoveSpeed();
+        float duration = dis / (rawSpeed * getMoveBoost());
         if (duration < minRunTime)
         {
             rawSpeed = dis / minRunTime / getMoveBoost();

@@ -48,6 +48,7 @@ public class PlayerStates : StateManager
         "AssistReceiveBall",
         "SetUpBall",
         "BlockBall",
+        "WaitOperation",
         };
         if (stateIndex < 0 || stateIndex >= stateStrs.Length)
         {

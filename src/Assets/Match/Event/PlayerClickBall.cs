@@ -131,7 +131,7 @@ public class PlayerClickBall : MatchEvent, Pools.Poolable {
 	}
 
 	public override String ToString() {
-		String playerName = this.clicker.name;
+		String playerName = this.clicker != null ? this.clicker.name : "null";
 		String output = "PlayerClickBall[" + PlayerClickBall.toTypeStr (this.clickType) + ", " + PlayerClickBall.toPhaseStr (this.phase) + "]";
 		output += " player:" + playerName + " time:" + Time.time;
 		return output;

@@ -310,7 +310,7 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 		genSpikePlan(clickPos);
 
 		Vector3 rv;
-		if(getPlayer().isControlledRole()){
+		if(getPlayer().isControlledRole() && !AUTOPLAY){
 			rv = standSpikeVel;
 		}else{
 			rv = spikeBallVel;

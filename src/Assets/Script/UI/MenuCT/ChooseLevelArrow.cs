@@ -73,7 +73,8 @@ public class ChooseLevelArrow : MonoBehaviour {
 	public void clickChild(int data){
         
 		myUICenter[data].OnClick();
-			
+		arrowLeft.SetActiveRecursively(true);
+		arrowRight.SetActiveRecursively(true);
 		if(data == 0){
 			
 			arrowLeft.SetActiveRecursively(false);

@@ -166,6 +166,7 @@ public class PlayingData : MonoBehaviour
 	}
 	public static void saveNotification()
 	{
+		onceInitNotification = 1;
 		PlayerPrefs.SetInt (onceInitNotificationKey, 1);
 	}
 	//任务数据
@@ -366,7 +367,7 @@ public class PlayingData : MonoBehaviour
 	//声音设置
 	public static void setSounds(float data)
 	{
-		if(data<1f)
+		if(data<=1f)
 		{
 			soundsEffect = data;
 		}
@@ -377,7 +378,7 @@ public class PlayingData : MonoBehaviour
 	}
 	public static void setMusic(float data)
 	{
-		if(data<1f)
+		if(data<=1f)
 		{
 			musicBackground = data;
 		}

@@ -84,7 +84,7 @@ public class VolleyBall : MatchBehavior
 		shadowPostion.z = transform.position.z;
 		shadow.transform.position = shadowPostion;
 		
-		float sizeScale = Mathf.Clamp( 1.6f * (1 - ( shadowPostion.y - 2f) / 5f), 0.03f, 1.6f);
+		float sizeScale = Mathf.Clamp( 1.6f * (1 - ( transform.position.y - 2f) / 5f), 0.03f, 1.6f);
 
 		if ( match.getMatchState() != Match.MatchState.IsPlaying) {
 			sizeScale = 0f;
