@@ -26,12 +26,12 @@ namespace Host
 				output.WriteLine("unknown command: " + line.Trim());
 				return;
 			}
-			// the object's name may hold spaces ("UI Root/Main/Play"): the longest run of words that names one, then the numbers
+			// the object's name may hold spaces ("UI Root/Menu/mainUI/optionButton"): the longest run of words that names one, then the numbers
 			int words = w.Length - 1;
-			while (words > 1 && Find(string.Join(" ", w, 1, words)) == null)
+			GameObject go;
+			while ((go = Find(string.Join(" ", w, 1, words))) == null && words > 1)
 				words--;
 			string name = string.Join(" ", w, 1, words);
-			GameObject go = Find(name);
 			if (go == null)
 			{
 				output.WriteLine("no object named " + name);
@@ -62,7 +62,7 @@ namespace Host
 			}
 		}
 
-		// An object by its path ("UI Root/Main/Play") or its name, an active one first.
+		// An object by its path ("UI Root/Menu/mainUI/optionButton") or its name, an active one first.
 		public static GameObject Find(string name)
 		{
 			GameObject found = null;

@@ -215,7 +215,6 @@ public class MatchRules : GameTest
 		Assert.Equal(0.499f, Player.getAttackPro(red, blue, 1, false), 4);
 		red.setOperateLevel(Player.OPERATE_LONG);
 		Assert.Equal(0.508f, Player.getAttackPro(red, blue, 1, false), 4);
-		red.setOperateLevel(Player.OPERATE_LONG);
 		blue.setOperateLevel(Player.OPERATE_SHORT);
 		Player.getAttackPro(red, blue, 1, true);
 		Assert.Equal(0, red.getOperateLevel() + blue.getOperateLevel()); // cleared after use
