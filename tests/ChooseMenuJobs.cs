@@ -1,4 +1,4 @@
-// Jobs 2, 3, 11, 12, 13 through the choose menu, entered from the main menu with the challenge button.
+// The choose menu, entered from the main menu with the challenge button: hints, the energy refill, the challenge choice, the store and the training.
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -18,7 +18,7 @@ public class ChooseMenuJobs : GameTest
 	static string Cloth() => ChooseMenuRoot.instance.manClothObj.material.mainTexture.name;
 
 	[Fact]
-	public void Job02_ChooseMenuHintsShownOnceAndRemembered()
+	public void ChooseMenuHintsShownOnceAndRemembered()
 	{
 		Start();
 		Assert.True(Shown(Teach + "challengeCT"));
@@ -46,7 +46,7 @@ public class ChooseMenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job03_EnergyPlusBuysRefillWithDiamondsAfterConfirm()
+	public void EnergyPlusBuysRefillWithDiamondsAfterConfirm()
 	{
 		Start(() => { PlayerPrefs.SetFloat("mydiamond", 10); PlayerPrefs.SetFloat("energyNumber", 10); });
 		Enter("click energyPlusButton");
@@ -64,7 +64,7 @@ public class ChooseMenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job11_ChallengeCountrySkinGenderLevelsNextAndBack()
+	public void ChallengeCountrySkinGenderLevelsNextAndBack()
 	{
 		Start(() => PlayerPrefs.SetInt("serveTeach", 1));
 		Enter("click Grid/4", "click Person/rightArrowButton", "click Next", "click ConfirmCountry/Yes");
@@ -102,7 +102,7 @@ public class ChooseMenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job12_StoreBoostsForShownGenderAndCloth()
+	public void StoreBoostsForShownGenderAndCloth()
 	{
 		Start(() => PlayerPrefs.SetFloat("mycoin", 900));
 		Enter("click Next", "click ConfirmCountry/Yes", "click StoreTab", "click Items/0/PlusItem", "click Items/0/PlusItem");
@@ -134,7 +134,7 @@ public class ChooseMenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job13_TrainingRaisesShownTeamThenCoolsDownUntilTimer()
+	public void TrainingRaisesShownTeamThenCoolsDownUntilTimer()
 	{
 		Start(() => PlayerPrefs.SetFloat("mydiamond", 5));
 		Enter("click Next", "click ConfirmCountry/Yes", "click Female", "click Train");

@@ -1,4 +1,4 @@
-// Jobs 14-19 through a match, entered from the main menu as a player: challenge (the tutorial level) or quick game.
+// Loading and matches, entered from the main menu as a player: challenge (the tutorial level) or quick game.
 // MathU.rand (the game's AI, the players' runs, the ball's paths) and Random (the opponent, the AI's tips) are seeded before the game starts, so each run repeats.
 using System.Collections.Generic;
 using System.IO;
@@ -67,7 +67,7 @@ public class MatchJobs : GameTest
 	string Score() => Text("myScoreLabel") + "-" + Text("oppoScoreLabel");
 
 	[Fact]
-	public void Job14_LoadingBarFillsThenChosenSceneOpens()
+	public void LoadingBarFillsThenChosenSceneOpens()
 	{
 		Start();
 		Do("click challengeButton");
@@ -97,7 +97,7 @@ public class MatchJobs : GameTest
 	}
 
 	[Fact]
-	public void Job15_MatchTouchServeTipRallyScoreRefereeCameraTrails()
+	public void MatchTouchServeTipRallyScoreRefereeCameraTrails()
 	{
 		Challenge();
 		Assert.Equal("0-0", Score());
@@ -158,7 +158,7 @@ public class MatchJobs : GameTest
 	}
 
 	[Fact]
-	public void Job16_WinUnlocksAndPaysLosePaysThirtyPercentRetryMenuContinue()
+	public void WinUnlocksAndPaysLosePaysThirtyPercentRetryMenuContinue()
 	{
 		Challenge();
 		string heard = Heard(() => Rally(() => Shown("VectoryPanel") || Shown("FailPanel/Board")));
@@ -197,7 +197,7 @@ public class MatchJobs : GameTest
 	}
 
 	[Fact]
-	public void Job17_PauseStopsTimeResumeLateRestartPaysQuitToMenu()
+	public void PauseStopsTimeResumeLateRestartPaysQuitToMenu()
 	{
 		Quick();
 		Assert.Equal(13f, PlayerPrefs.GetFloat("energyNumber"), 1);
@@ -237,7 +237,7 @@ public class MatchJobs : GameTest
 	}
 
 	[Fact]
-	public void Job18_MatchMusicAndEffectsAtSetVolumes()
+	public void MatchMusicAndEffectsAtSetVolumes()
 	{
 		Quick(() => { PlayerPrefs.SetFloat("soundsEffect", 0.4f); PlayerPrefs.SetFloat("musicBackground", 0.3f); });
 		string heard = Heard(() => Rally(() => Score() != "0-0"));
@@ -254,7 +254,7 @@ public class MatchJobs : GameTest
 	}
 
 	[Fact]
-	public void Job19_TestButtonStartsMatchOnlyWhenNoneRuns_TestRefereeRaisesArm()
+	public void TestButtonStartsMatchOnlyWhenNoneRuns_TestRefereeRaisesArm()
 	{
 		Quick();
 		Assert.Equal(Match.MatchState.PrepareNextRound, Game.getMatchState());

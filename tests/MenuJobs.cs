@@ -1,4 +1,4 @@
-// The main menu's jobs (HOST.md 1-10, 18, 20), played as the host program joins them.
+// The main menu, played as the host program joins it: money, energy, hints, daily bonus and tasks, achievements, settings, shops, the exit, the quick game, sounds.
 using System;
 using System.IO;
 using System.Linq;
@@ -29,7 +29,7 @@ public class MenuJobs : GameTest
 	static AudioSource Sound(string name) => Commands.Find("Audio/" + name).GetComponent<AudioSource>();
 
 	[Fact]
-	public void Job01_StartShowsMoneyEnergyCountdownAndFirstComeHint()
+	public void StartShowsMoneyEnergyCountdownAndFirstComeHint()
 	{
 		Start(() => { PlayerPrefs.SetFloat("mycoin", 120); PlayerPrefs.SetFloat("mydiamond", 45); PlayerPrefs.SetFloat("energyNumber", 14.9f); });
 		Assert.Equal("120", Text("TopBar/coinNumber"));
@@ -44,7 +44,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job02_TutorialHintsShownOnceAndRemembered()
+	public void TutorialHintsShownOnceAndRemembered()
 	{
 		Start();
 		Assert.True(Shown("firstComeCT"));
@@ -60,7 +60,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job03_EnergyRefillsIsSpentAndShortShowsPopup()
+	public void EnergyRefillsIsSpentAndShortShowsPopup()
 	{
 		Start(() => { TeachDone(); PlayerPrefs.SetFloat("energyNumber", 1.99f); });
 		Assert.Equal("1/15", Text("energyNumLabel"));
@@ -82,7 +82,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job04_DailyBonusClaimedOnceAndNotOffline()
+	public void DailyBonusClaimedOnceAndNotOffline()
 	{
 		Start();
 		Do("click targetButton", "net off", "click DailyBonus/1");
@@ -105,7 +105,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job05_DailyTasksCollectOnceAndResetAfterADay()
+	public void DailyTasksCollectOnceAndResetAfterADay()
 	{
 		long now = DateTime.Now.Ticks / 10000000;
 		Start(() => { PlayerPrefs.SetInt("finishQuick", 3); PlayerPrefs.SetString("dailyTaskTimeTip", now.ToString()); });
@@ -124,7 +124,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job06_AchievementTierCollectedAndNextShown()
+	public void AchievementTierCollectedAndNextShown()
 	{
 		Start(() => PlayerPrefs.SetInt("gameMaster", 5));
 		Assert.Equal(10, Rows("Achieve"));
@@ -147,7 +147,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job07_SettingsSlidersSetVolumesSavedOnReturnAndCredits()
+	public void SettingsSlidersSetVolumesSavedOnReturnAndCredits()
 	{
 		Start(TeachDone);
 		Do("click creditsButton");
@@ -166,7 +166,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job08_ShopsGoToBillingAndPurchaseCredits()
+	public void ShopsGoToBillingAndPurchaseCredits()
 	{
 		Start(TeachDone);
 		string billed = Logged(() => Do("click coinPlusButton", "click coinStoreUI/3/Buy", "click coinStoreClose",
@@ -188,7 +188,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job09_EscapeClosesPanelThenAsksToExit()
+	public void EscapeClosesPanelThenAsksToExit()
 	{
 		Start(TeachDone);
 		Do("click optionButton", "key escape");
@@ -201,7 +201,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job10_QuickGamePaysEnergyAndOpensGameScene()
+	public void QuickGamePaysEnergyAndOpensGameScene()
 	{
 		Start(() => { TeachDone(); PlayerPrefs.SetInt("chooseedCountry", 0); });
 		Do("click quickGameButton");
@@ -218,7 +218,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job18_MenuMusicAndEffectsAtSetVolumes()
+	public void MenuMusicAndEffectsAtSetVolumes()
 	{
 		Start(() => { PlayerPrefs.SetFloat("soundsEffect", 0.7f); PlayerPrefs.SetFloat("musicBackground", 0.5f); });
 		AudioSource music = Sound("MAIN_UI_BACK");
@@ -231,7 +231,7 @@ public class MenuJobs : GameTest
 	}
 
 	[Fact]
-	public void Job20_LibraryCallsWithNoScreen()
+	public void LibraryCallsWithNoScreen()
 	{
 		DoodlePreferences.init();
 		Assert.InRange(DoodlePreferences.GetTimeOnSaleLeft(), 2 * 86400 - 5, 2 * 86400);
