@@ -234,13 +234,13 @@ public class PlayingData : MonoBehaviour
 		PlayerPrefs.SetInt(((teachKey)num).ToString(),1);
 		switch(num)
 		{
-		case 0:
+		case (int)teachKey.serveTeach:
 			FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_Game_serveTeach,0);
 			break;
-		case 2:
+		case (int)teachKey.spikeTeach:
 			FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_Game_spikeTeach,0);
 			break;
-		case 1:
+		case (int)teachKey.digTeach:
 			FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_Game_digTeach,0);
 			break;
 		}
@@ -258,14 +258,14 @@ public class PlayingData : MonoBehaviour
 			storeTools[num] = data;
 			PlayerPrefs.SetInt(((toolTerm)num).ToString(),data);
 		}
-		if(num>=6 && num<=15)
+		if(num>=(int)toolTerm.cloth1Tool && num<=(int)toolTerm.cloth10Tool)
 		{
-			PlayingData.setAchievementCount(8);
-			PlayingData.saveAchievementCount();
-		}else if(num>=16)
+			setAchievementCount((int)achievementKey.fashionGuy);
+			saveAchievementCount();
+		}else if(num>=(int)toolTerm.haircut1Tool)
 		{
-			PlayingData.setAchievementCount(9);
-			PlayingData.saveAchievementCount();
+			setAchievementCount((int)achievementKey.changeHairStyle);
+			saveAchievementCount();
 		}
 	}
 
@@ -446,7 +446,7 @@ public class PlayingData : MonoBehaviour
 		if(data<=10 && data>=0)
 		{
 			fashionCloth = data;
-			PlayerPrefs.SetInt (PlayingData.fashionClothKey, fashionCloth);
+			PlayerPrefs.SetInt (fashionClothKey, fashionCloth);
 		}
 	}
 }
