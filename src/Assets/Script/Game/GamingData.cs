@@ -15,10 +15,10 @@ public class GamingData : MonoBehaviour
 	{
 	}
 	//读取Resources中的表格文件，按行拆分
-	public static List<string> FileCSV(string _str)
+	public static List<string> FileCSV(string fileName)
 	{
 		List<string> lines = new List<string>();
-		TextAsset textAsset = Resources.Load(_str, typeof(TextAsset)) as TextAsset;
+		TextAsset textAsset = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
 		string content = textAsset.text;
 		content = content.Replace("\r", "");
 		string[] rows = content.Split(GlobalDefine.Data_Line_Symbol);
