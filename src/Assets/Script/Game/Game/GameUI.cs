@@ -65,8 +65,8 @@ public class GameUI : MonoBehaviour {
 				oppoTeamCountryName.text = PlayingData.levelOrder [PlayingData.levelNumber].Split (GlobalDefine.Data_Little_Symbol) [1];
 			}
 		}
-		string[] StringTemp = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
-		energyNumber = float.Parse(StringTemp[1]);
+		string[] levelData = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
+		energyNumber = float.Parse(levelData[(int)PlayingData.levelTerm.cost]);
 		retryEnergyCost.text = energyNumber.ToString();
 		isRateShow = 1;
 	}
