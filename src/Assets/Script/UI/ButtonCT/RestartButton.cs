@@ -16,7 +16,7 @@ public class RestartButton : MonoBehaviour {
     void Start()
     {
         string[] totalPlayProperty = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
-        energyNumber = float.Parse(totalPlayProperty[1]);
+        energyNumber = float.Parse(totalPlayProperty[(int)PlayingData.levelTerm.cost]);
         energyCost.text = energyNumber.ToString();
 
     }
