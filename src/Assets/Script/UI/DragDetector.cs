@@ -6,7 +6,7 @@ public class DragDetector : MonoBehaviour {
 	public Stage stage;
 
 
-	private UIEventListener l;
+	private UIEventListener listener;
 
 	private BoxCollider boxCollider;
 
@@ -50,9 +50,9 @@ public class DragDetector : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		l = UIEventListener.Get(this.gameObject);
-		l.onPress += onPressed;
-		l.onDrag += onDrag;
+		listener = UIEventListener.Get(this.gameObject);
+		listener.onPress += onPressed;
+		listener.onDrag += onDrag;
 
 		dragLogs = new List<DragLog>();
 	}
@@ -62,23 +62,23 @@ public class DragDetector : MonoBehaviour {
 	}
 	
 	public void registe(UIEventListener.BoolDelegate pressDel,UIEventListener.VectorDelegate dragDel){
-		if(l == null){
-			l = UIEventListener.Get(this.gameObject);
+		if(listener == null){
+			listener = UIEventListener.Get(this.gameObject);
 		}
 		if(pressDel != null){
-			l.onPress += pressDel;
+			listener.onPress += pressDel;
 		}
 		if(dragDel != null){
-			l.onDrag += dragDel;
+			listener.onDrag += dragDel;
 		}
 	}
 	
 	public void unRegiste(UIEventListener.BoolDelegate pressDel,UIEventListener.VectorDelegate dragDel){
 		if(pressDel != null){
-			l.onPress -= pressDel;
+			listener.onPress -= pressDel;
 		}
 		if(dragDel != null){
-			l.onDrag -= dragDel;
+			listener.onDrag -= dragDel;
 		}
 	}
 
@@ -115,14 +115,6 @@ public class DragDetector : MonoBehaviour {
 	}
 	
 	public void onDrag(GameObject go, Vector2 delta){
-		if(pressed && careTouchId == UICamera.currentTouchID){
-			Vector3 vector;
-			vector = new Vector3();
-			vector.x = -delta.x;
-			vector.y = delta.y;
-			vector.z = 0.0f;
-		}
-		
 		DragLog dragLog = getDragLog(UICamera.currentTouchID);
 		if(dragLog != null){
 			dragLog.draggingPoint = UICamera.currentTouch.pos;
