@@ -13,21 +13,21 @@ public class TipToChoose : MonoBehaviour {
 	
 	}
 
-	public void show(int tipCount){
+	public void show(int teachState){
 		Match.addDelayTask(Object =>{
 			dragDetector.registe(null,onDrag);
 		},2.0f,true);
 		Time.timeScale = 0.0f;
-		switch(tipCount){
-			case 1:
+		switch(teachState){
+			case (int)PlayingData.teachKey.digTeach:
 				defenceShow.SetActiveRecursively(true);
 				break;
-			case 2:
+			case (int)PlayingData.teachKey.spikeTeach:
 				spikeShow.SetActiveRecursively(true);
 				downHand.SetActiveRecursively(false);
 				upHandShow.Play(true);
 				break;
-			case 3:
+			case (int)PlayingData.teachKey.receiveTeach:
 				defenceShow.SetActiveRecursively(true);
 				break;
 			default:
