@@ -174,12 +174,12 @@ public class Match : MatchBehavior
 		
 		this.lastHitHandleRoundBegin ();
 	
-		bool flag = string.Compare (serveTeam, blueTeam.name) == 0;
-		this.blueTeam.beginRound (flag, roundCount);
-		this.redTeam.beginRound (!flag, roundCount);
+		bool blueServes = string.Compare (serveTeam, blueTeam.name) == 0;
+		this.blueTeam.beginRound (blueServes, roundCount);
+		this.redTeam.beginRound (!blueServes, roundCount);
 		this.volleyBall.beginRound();
 		
-		if (flag) {
+		if (blueServes) {
 			lastServeTeam = blueTeam;
 
 		} else {
@@ -215,10 +215,10 @@ public class Match : MatchBehavior
 		
 		team.addRound();
 		
-		int score_b = blueTeam.getRound();
-		int score_r = redTeam.getRound();
+		int blueRound = blueTeam.getRound();
+		int redRound = redTeam.getRound();
 		
-		stage.gameUI.updateRound (score_r, score_b);
+		stage.gameUI.updateRound (redRound, blueRound);
 
 	}
 
@@ -237,13 +237,13 @@ public class Match : MatchBehavior
 				//游戏不是第一次赢的情况
 
 				//GameUI界面强制显示
-				stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[7]),true);
+				stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[(int)PlayingData.levelTerm.rewardGold]),true);
 
 				}
 			else{
-				int getCoin=int.Parse(data[9]);
+				int getCoin=int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]);
 				if(getCoin>0){
-					stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[9]),false);
+					stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]),false);
 				}
 				else
 				{
@@ -255,7 +255,7 @@ public class Match : MatchBehavior
 					}
 					else{
 						//GameUI界面强制显示
-						stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[7]),true);
+						stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[(int)PlayingData.levelTerm.rewardGold]),true);
 						
 					}				
 				}
@@ -270,22 +270,22 @@ public class Match : MatchBehavior
 				//是否达成通关（判断大张点数跨张）
 				if(PlayingData.levelNumber/5<PlayingData.getFinishLevel()/5 || PlayingData.levelNumber == PlayingData.getFinishLevel())
 				{
-					PlayingData.setAchievementCount(1);//添加等级完成成就
+					PlayingData.setAchievementCount((int)PlayingData.achievementKey.challenger);//添加等级完成成就
 				}
 			}
 			
 			//通关点数计算
 			if(PlayingData.levelNumber<=24){
-				PlayingData.setDailyTaskCount(1);
+				PlayingData.setDailyTaskCount((int)PlayingData.dailyTaskKey.winChallenge);
 			}
 			else if( PlayingData.levelNumber ==27)
-			{PlayingData.setDailyTaskCount(2);}
+			{PlayingData.setDailyTaskCount((int)PlayingData.dailyTaskKey.winQuick);}
 		}
 		//游戏失败
 		else {
 			FlurryMap.flurrySwitch(FlurryMap.flurryState.Challenge_lose,PlayingData.levelNumber+1);
 			//游戏失败显示
-			stage.gameUI.failShow(redTeam.getRound(),blueTeam.getRound(),(int)(int.Parse(data[7]) *0.3f),true);
+			stage.gameUI.failShow(redTeam.getRound(),blueTeam.getRound(),(int)(int.Parse(data[(int)PlayingData.levelTerm.rewardGold]) *0.3f),true);
 		}
 		
 
@@ -293,10 +293,10 @@ public class Match : MatchBehavior
 		
 		//每日事件判定第五集特殊(只统计第一次)
 		if(PlayingData.levelNumber>24){
-			PlayingData.setAchievementCount(0);
-			PlayingData.setDailyTaskCount(3);
+			PlayingData.setAchievementCount((int)PlayingData.achievementKey.gameMaster);
+			PlayingData.setDailyTaskCount((int)PlayingData.dailyTaskKey.finishQuick);
 		}else
-		{PlayingData.setDailyTaskCount(0);}
+		{PlayingData.setDailyTaskCount((int)PlayingData.dailyTaskKey.finishChallenge);}
 
 		//保存两个筹码文件数据
 		PlayingData.saveAchievementCount();//暂存成就完成任务
