@@ -32,8 +32,8 @@ public class Referee : MatchBehavior
         model = trans == null ? null : trans.gameObject;
         var conf = PlayingData.playerPropertyData[PlayingData.levelNumber];
         var fields = conf.Split(GlobalDefine.Data_Little_Symbol);
-        currentWinScore = int.Parse(fields[13]);
-        currentWinRound = int.Parse(fields[14]);
+        currentWinScore = int.Parse(fields[(int)PlayingData.levelTerm.score]);
+        currentWinRound = int.Parse(fields[(int)PlayingData.levelTerm.round]);
 
         Match.addDelayTask((Object) => { initAnimation(model); }, 1);
         getMatch().preHandler += preMatchHandleEvent;
@@ -112,14 +112,14 @@ public class Referee : MatchBehavior
             }
             if (goalScoreTeam == match.redTeam)
             {
-                PlayingData.setAchievementCount(5);
+                PlayingData.setAchievementCount((int)PlayingData.achievementKey.MVP);
             }
             else
             {
-                PlayingData.setAchievementCount(4);
+                PlayingData.setAchievementCount((int)PlayingData.achievementKey.losePoints);
                 if (whichGround < 0)
                 {
-                    PlayingData.setAchievementCount(7);
+                    PlayingData.setAchievementCount((int)PlayingData.achievementKey.intractableBall);
                 }
             }
             //得分队伍的一个动画，延迟0.5s后播放。
