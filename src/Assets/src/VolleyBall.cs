@@ -168,7 +168,7 @@ public class VolleyBall : MatchBehavior
 
 		if ( hitE.hitType != BallHitBarrier.INVALID) {
 			match.addMatchEvent( hitE);
-			setDesireAndSpeed( 0f, (desireTrailTime/ 1f));
+			setDesireAndSpeed( 0f, desireTrailTime);
 			Vector3 velocity = rigidbody.velocity;
 			velocity.x /=5;
 			velocity.z /=5;
