@@ -5,7 +5,7 @@ public class BallHitBarrier : MatchEvent, Pools.Poolable {
 		
 	public static readonly int INVALID = -1;
 	public static readonly int HIT_NET = 1; //撞网
-	public static readonly int HIT_FLOOR;//排球撞地
+	public static readonly int HIT_FLOOR = 0;//排球撞地
 
 	public int hitType = INVALID;
 	public Vector3 hitPosition;

@@ -6,12 +6,12 @@ using System;
  */
 public class PlayerClickBall : MatchEvent, Pools.Poolable {
 	
-	public static readonly int BEGIN;
+	public static readonly int BEGIN = 0;
 	public static readonly int CONTACT = 1; //触球时的phase
 	public static readonly int END = 2;
 		
 	public static readonly int INVALID_TYPE = -1;
-	public static readonly int SERVE;
+	public static readonly int SERVE = 0;
 	public static readonly int RECEIVE = 1;
 	public static readonly int SPIKE = 2;
 	public static readonly int BLOCK = 3;
