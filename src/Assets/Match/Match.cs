@@ -241,8 +241,8 @@ public class Match : MatchBehavior
 
 				}
 			else{
-				int getCoin=int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]);
-				if(getCoin>0){
+				int rewardDiamond=int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]);
+				if(rewardDiamond>0){
 					stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]),false);
 				}
 				else
