@@ -6,7 +6,7 @@ public partial class EnergyCT : MonoBehaviour {
 		int dimondCost = (int)(EnergyCT.maxEnergy - currentEnergyNum) + 1;
 		ChooseMenuRoot.instance.myConfirmBuyCT.gameObject.SetActiveRecursively(true);
 		if(PlayingData.getMyDiamond() < dimondCost){
-			ChooseMenuRoot.instance.myConfirmBuyCT.RegisterConfirmBuy(SetShorttt, "333");
+			ChooseMenuRoot.instance.myConfirmBuyCT.RegisterConfirmBuy(closeConfirmBuy, "333");
 		}else{
 			ChooseMenuRoot.instance.myConfirmBuyCT.RegisterConfirmBuy(buyConfirmFun, "111");
 		}

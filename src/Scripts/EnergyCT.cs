@@ -163,7 +163,7 @@ public partial class EnergyCT : MonoBehaviour {
 	}
 	
 	//用来调试
-	public void SetShorttt (){
+	public void closeConfirmBuy (){
 		ChooseMenuRoot.instance.myConfirmBuyCT.gameObject.SetActiveRecursively(false);
 	}
 }
