@@ -65,8 +65,8 @@ public partial class EnergyCT : MonoBehaviour {
 		Platform.offLineTimeEnergy = 0;
 		if(currentEnergyNum < EnergyCT.maxEnergy){
 			
-			float extraTime = EnergyCT.maxEnergy - currentEnergyNum;
-			float showTime = (extraTime*oneEnergyTime - Time.deltaTime) % oneEnergyTime;
+			float missingEnergy = EnergyCT.maxEnergy - currentEnergyNum;
+			float showTime = (missingEnergy*oneEnergyTime - Time.deltaTime) % oneEnergyTime;
 			currentEnergyNum += Time.deltaTime/oneEnergyTime;
 			if(energySlider != null){
 				displayTime(showTime);
@@ -129,9 +129,9 @@ public partial class EnergyCT : MonoBehaviour {
 		EnergyCT.saveEnergyNum();
 		
 		Platform.cancleNotification_ID(4);
-		long pushMinute = (long)(((EnergyCT.maxEnergy - currentEnergyNum)*oneEnergyTime)
+		long pushDelay = (long)(((EnergyCT.maxEnergy - currentEnergyNum)*oneEnergyTime)
 			* 1000);
-		Platform.setNotification(0, pushMinute);
+		Platform.setNotification(0, pushDelay);
 	}
 	
 	//显示时间
@@ -144,19 +144,19 @@ public partial class EnergyCT : MonoBehaviour {
 			return;
 		}
 		string displayString;
-		int minuteString = (int)(showTime/60);
-		int secondString = (int)(showTime%60);
-		if(minuteString < 10){
-			if(secondString < 10){
-				displayString = "0" + minuteString + ":" + "0" + secondString;
+		int minutes = (int)(showTime/60);
+		int seconds = (int)(showTime%60);
+		if(minutes < 10){
+			if(seconds < 10){
+				displayString = "0" + minutes + ":" + "0" + seconds;
 			}else{
-				displayString = "0" + minuteString + ":" + secondString;
+				displayString = "0" + minutes + ":" + seconds;
 			}
 		}else{
-			if(secondString < 10){
-				displayString = minuteString + ":" + "0" + secondString;
+			if(seconds < 10){
+				displayString = minutes + ":" + "0" + seconds;
 			}else{
-				displayString = minuteString + ":" + secondString;
+				displayString = minutes + ":" + seconds;
 			}
 		}
 		energyTimeLabel.text = displayString;
