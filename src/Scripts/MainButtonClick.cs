@@ -378,7 +378,7 @@ public class MainButtonClick : MonoBehaviour
 		tempList.Add(tempGame);
 		while (tempList.Count > 0)
 		{
-			tempGame = (GameObject)tempList[tempList.Count - 1];
+			tempGame = tempList[tempList.Count - 1];
 			for (int i = 0; i < tempGame.transform.childCount; i++)
 			{
 				Transform tempTrans = tempGame.transform.GetChild(i);
@@ -395,7 +395,7 @@ public class MainButtonClick : MonoBehaviour
 		tempList.Add(tempGame);
 		while (tempList.Count > 0)
 		{
-			tempGame = (GameObject)tempList[tempList.Count - 1];
+			tempGame = tempList[tempList.Count - 1];
 			for (int i = 0; i < tempGame.transform.childCount; i++)
 			{
 				Transform tempTrans = tempGame.transform.GetChild(i);
@@ -413,7 +413,7 @@ public class MainButtonClick : MonoBehaviour
 		tempList.Add(tempGame);
 		while (tempList.Count > 0)
 		{
-			tempGame = (GameObject)tempList[tempList.Count - 1];
+			tempGame = tempList[tempList.Count - 1];
 			for (int i = 0; i < tempGame.transform.childCount; i++)
 			{
 				Transform tempTrans = tempGame.transform.GetChild(i);
@@ -439,7 +439,7 @@ public class MainButtonClick : MonoBehaviour
 			tempList.Add(tempGame);
 			while (tempList.Count > 0)
 			{
-				tempGame = (GameObject)tempList[tempList.Count - 1];
+				tempGame = tempList[tempList.Count - 1];
 				for (int i = 0; i < tempGame.transform.childCount; i++)
 				{
 					Transform tempTrans = tempGame.transform.GetChild(i);
@@ -468,7 +468,7 @@ public class MainButtonClick : MonoBehaviour
 			tempList.Add(tempGame);
 			while (tempList.Count > 0)
 			{
-				tempGame = (GameObject)tempList[tempList.Count - 1];
+				tempGame = tempList[tempList.Count - 1];
 				for (int i = 0; i < tempGame.transform.childCount; i++)
 				{
 					Transform tempTrans = tempGame.transform.GetChild(i);
