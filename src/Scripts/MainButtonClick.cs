@@ -281,7 +281,7 @@ public class MainButtonClick : MonoBehaviour
 	private void challengeButtonClick(GameObject button)
 	{
 		//判断是否是新手教学
-		if(TeachCT.teachState[0] == 0){
+		if(TeachCT.teachState[(int)TeachCT.teachItem.challengeCT] == 0){
 			TeachCT.instance.firstComeClick();
 		}
 		
