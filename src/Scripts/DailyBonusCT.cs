@@ -30,9 +30,9 @@ public class DailyBonusCT : MonoBehaviour
 			//获取每个按钮上的done以及“今天的奖励”
 			//并根据已完成的每天任务显示
 			Transform[] allChildren = bonusButton[i].GetComponentsInChildren<Transform>();
-				foreach(Transform childClip in allChildren){
-					if(childClip.name.Equals(doneName)){
-						childDone[i] = childClip.gameObject;
+				foreach(Transform child in allChildren){
+					if(child.name.Equals(doneName)){
+						childDone[i] = child.gameObject;
 						
 						if(finishDays >= int.Parse(bonusButton[i].name)){
 							childDone[i].SetActiveRecursively(true);
@@ -42,8 +42,8 @@ public class DailyBonusCT : MonoBehaviour
 						}else{
 							childDone[i].SetActiveRecursively(false);	
 						}
-					}else if(childClip.name.Equals(todayRewardHint)){
-						todayRewardObj[i] = childClip.gameObject;
+					}else if(child.name.Equals(todayRewardHint)){
+						todayRewardObj[i] = child.gameObject;
 						todayRewardObj[i].active = false;
 					}
 				}

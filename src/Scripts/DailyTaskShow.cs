@@ -7,7 +7,7 @@ public class DailyTaskShow : MonoBehaviour {
 	private UISprite currentSprite;
 	private UIPanel myParentPanel;
 	//测试希望达到的宽度和当父级达到宽度比例
-	private float myScreenWidth = 0.98f;
+	private float widthRatio = 0.98f;
 
 	public GameObject collectButton;
 	
@@ -46,7 +46,7 @@ public class DailyTaskShow : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(currentSprite != null){
-			currentSprite.width = (int)(myParentPanel.baseClipRegion.z * myScreenWidth);
+			currentSprite.width = (int)(myParentPanel.baseClipRegion.z * widthRatio);
 		}
 	}
 	
