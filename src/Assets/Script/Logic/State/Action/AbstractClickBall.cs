@@ -265,9 +265,9 @@ public class AbstractClickBall : PlayerState {
 		Player p = getPlayer();
 		AniProxy anim = p.getAnimation();		
 		anim.CrossFade(IdleBreath.ANI_STANDBREATH);
-		int ci = p.getPlayerState();
-		string si = PlayerStates.getStateStr(ci);
-		Debug.Log(getPlayer().name+ " missed click change ! in state:"+si);
+		int stateIndex = p.getPlayerState();
+		string stateName = PlayerStates.getStateStr(stateIndex);
+		Debug.Log(getPlayer().name+ " missed click change ! in state:"+stateName);
 		
 	}
 	public bool playerIsWaitingChance(){
@@ -408,7 +408,7 @@ public class AbstractClickBall : PlayerState {
 		
 		float deltaPos = vel.y* Time.fixedDeltaTime;//即两个时间片之间的pos差值  (y向量)
 		
-		if( vel.y <0 && pos.y + deltaPos*1 <= clickRel.y && pos.y - deltaPos*4 > clickRel.y){
+		if( vel.y <0 && pos.y + deltaPos <= clickRel.y && pos.y - deltaPos*4 > clickRel.y){
 			return true;
 		}
 		return false;
@@ -428,16 +428,16 @@ public class AbstractClickBall : PlayerState {
 		float phaseTimePast = Time.time - checkClickStartTS;
 		if(isClickShouldHappen(userOp, phaseTimePast)){ //ball should arrive click point
 			
-			PlayerClickBall clickBegin = genClickBallEvent(PlayerClickBall.CONTACT);    
+			PlayerClickBall contactEvent = genClickBallEvent(PlayerClickBall.CONTACT);    
 			
 			if(AUTOPLAY){
 				userOp = null;
 			}
 			
-			Vector3 ballV = checkClickEnd(clickBegin, userOp);
+			Vector3 ballV = checkClickEnd(contactEvent, userOp);
 						
 			Match m = p.getMatch();
-			m.addMatchEvent(clickBegin);
+			m.addMatchEvent(contactEvent);
 			
 			
 			m.volleyBall.clickOutByHand(ballV);
@@ -455,7 +455,6 @@ public class AbstractClickBall : PlayerState {
 	
 	
 	protected void setCheckTimeOutGoto(int checkTimeOutGoto){
-		Player p = getPlayer();		
 		
 		this.checkTimeOutGoto = checkTimeOutGoto;
 	}
@@ -606,13 +605,13 @@ public class AbstractClickBall : PlayerState {
 	
 	private PlayerClickBall genClickBallEvent(int phase){
 		Player p = getPlayer();
-		PlayerClickBall m = Pools.obtain(typeof(PlayerClickBall)) as PlayerClickBall;
-		m.sender = p;
-		m.clicker = p;
-		m.clickType = clickType;
-		m.phase = phase;
+		PlayerClickBall clickEvent = Pools.obtain(typeof(PlayerClickBall)) as PlayerClickBall;
+		clickEvent.sender = p;
+		clickEvent.clicker = p;
+		clickEvent.clickType = clickType;
+		clickEvent.phase = phase;
 		
-		return m;
+		return clickEvent;
 	}
 	
 	
