@@ -191,11 +191,11 @@ public class BlockBall : AbstractClickBall {
 		Player p = getPlayer();
 		VolleyBall b = p.getMatch().volleyBall;
 		Transform trans = p.transform;
-		Vector3 bPos = trans.position;
+		Vector3 playerPos = trans.position;
 		Vector3 ballPos = b.transform.position;
 		
 		int ground = p.getWhichPartGround();
-		float pz = bPos.z - ground*blockData.clickPos.z; //跳离地面的地方。
+		float pz = playerPos.z - ground*blockData.clickPos.z; //跳离地面的地方。
 		
 		
 		float checkDelta = Time.deltaTime/2f * b.rigidbody.velocity.z;
@@ -269,7 +269,7 @@ public class BlockBall : AbstractClickBall {
 			}
 			
 			
-			if(PlayingData.getTeachState(2) == 0){
+			if(PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH){
 				rand = false;
 			}
 			
@@ -324,9 +324,9 @@ public class BlockBall : AbstractClickBall {
 	protected override void handleBallFall(BallHitBarrier e)
 	{
 			bool isRunning = playerIsRunning();
-			bool isBhe = playerIsWaitingChance();
+			bool isWaitingChance = playerIsWaitingChance();
 			AbstractClickBall.StatePhaseEnum statePhase = getStatePhaseEnum();
-			if(isRunning || isBhe){
+			if(isRunning || isWaitingChance){
 				
 				base.handleBallFall(e);
 				
@@ -376,11 +376,11 @@ public class BlockBall : AbstractClickBall {
 			
 			bool eSameTeam = pEvent.clicker.team == getPlayer().team;			
 			bool isRunning = playerIsRunning();
-			bool isBhe = playerIsWaitingChance();
+			bool isWaitingChance = playerIsWaitingChance();
 			
 			bool intentForPartner = pEvent.intentForPartner();
 			
-			if (   isBhe && !isRunning && !eSameTeam && pEvent.clickType==PlayerClickBall.SETUP && pEvent.phase==PlayerClickBall.CONTACT ) {//可以封二传吗
+			if (   isWaitingChance && !isRunning && !eSameTeam && pEvent.clickType==PlayerClickBall.SETUP && pEvent.phase==PlayerClickBall.CONTACT ) {//可以封二传吗
 				
 				
 				Player p = getPlayer();
@@ -420,7 +420,7 @@ public class BlockBall : AbstractClickBall {
 				float deleyTime = Mathf.Max(0.1f,  (bTime - cost-force45Time)*MathU.randF(0.2f, 0.8f));
 				
 				runTo(p, moveSpeed, rotSpeed, acGround, p.getTeamFaceTo(), null, true, null, deleyTime);
-			} else if( !isRunning && !isBhe ) {
+			} else if( !isRunning && !isWaitingChance ) {
 					if(	eSameTeam ){
 						if (pEvent.clicker != getPlayer() ) {							
 								if(pEvent.intentForPartner()){
@@ -442,7 +442,7 @@ public class BlockBall : AbstractClickBall {
 					
 					bool isEventBegin = pEvent.phase == PlayerClickBall.BEGIN;
 					if(isEventBegin){
-						if(isBhe){
+						if(isWaitingChance){
 							float deltaDelay = 0.25f;
 							
 							jumpTimeStamp = Time.time + deltaDelay;
