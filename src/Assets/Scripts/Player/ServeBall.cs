@@ -36,11 +36,7 @@ public class ServeBall : AbstractClickBall {
 
 	public ServeBall(PlayerStates m) : base(m, 1.0f, 1.0f){
 		this.serveData = getServeData(m.getPlayer().getGender());
-		var aniDuration = this.serveData.aniDuration;
-		var timeToClick = this.serveData.timeToClick;
-		var clickPos = this.serveData.clickPos;
-		var clickType = PlayerClickBall.SERVE;
-		base.init(ANI_SERVEBALL, aniDuration, timeToClick, clickPos, clickType);
+		base.init(ANI_SERVEBALL, this.serveData.aniDuration, this.serveData.timeToClick, this.serveData.clickPos, PlayerClickBall.SERVE);
 	}
 
 
@@ -67,13 +63,12 @@ public class ServeBall : AbstractClickBall {
 	protected override Vector3 getStandPosition (Vector3 clickPos, Quaternion r, Vector3 relPos)
 	{
 		int whichPart = getPlayer().getWhichPartGround();
-		Vector3 p;
-		p = SERVE_POS;
+		Vector3 p = SERVE_POS;
 		if(whichPart < 0){
 			p *= -1;
 		}
-		var clickball = getPlayer().transform.position;
-		p.x = MathU.randF(1f, 3f) * Mathf.Sign(clickball.x);
+		var playerPos = getPlayer().transform.position;
+		p.x = MathU.randF(1f, 3f) * Mathf.Sign(playerPos.x);
 
 		return p;
 	}
@@ -94,8 +89,7 @@ public class ServeBall : AbstractClickBall {
 	protected override bool waitChanceShouldEnd (float alreadyWaitTime){
 		var player = getPlayer();
 		var gameUI = player.getMatch().stage.gameUI;
-		DragDetector.DragLog dragLog = null;
-		dragLog = gameUI.getDragDetector().getLatestDragLog();
+		DragDetector.DragLog dragLog = gameUI.getDragDetector().getLatestDragLog();
 		if (dragLog != null) {
 			getPlayer().getMatch().touchToStart.hide();
 			gameUI.getDragDetector().deleteDrag();
@@ -263,9 +257,9 @@ public class ServeBall : AbstractClickBall {
 
 		}else{
 			float ourX = player.transform.position.x;
-			float targetLType = Consts.PLAYER_MIN_X - ourX + 1f;
-			float targetRType = Consts.PLAYER_MAX_X - ourX - 1f;
-			b += MathU.randF(targetLType, targetRType);
+			float minOffsetX = Consts.PLAYER_MIN_X - ourX + 1f;
+			float maxOffsetX = Consts.PLAYER_MAX_X - ourX - 1f;
+			b += MathU.randF(minOffsetX, maxOffsetX);
 			if(Audio.instance){
 				Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
 				float rand = MathU.randF(0f, 1f);
