@@ -24,12 +24,7 @@ public class SetUpBall : AbstractClickBall , PlayerStates.CandidateClickState {
 
 	public SetUpBall(PlayerStates m) : base(m, 1.0f, 1.5f){
 		this.setUpData = AbstractClickBall.getClickData(maleData, femaleData, m.getPlayer().getGender());
-		var anim = ANI_SETUPBALL;
-		var aniDuration = setUpData.aniDura;
-		var timeToClick = setUpData.clickPreTime;
-		var clickPos = setUpData.clickPos;
-		var clickType = PlayerClickBall.SETUP;
-		base.init(anim, aniDuration, timeToClick, clickPos, clickType);
+		base.init(ANI_SETUPBALL, setUpData.aniDura, setUpData.clickPreTime, setUpData.clickPos, PlayerClickBall.SETUP);
 	}
 
 	protected override bool allowRunDelay(){
@@ -127,9 +122,9 @@ public class SetUpBall : AbstractClickBall , PlayerStates.CandidateClickState {
 		
 		if(player.team.getClickCount() == 1){
 			float ballTime;
-			var ball = forCastBallPos(out ballTime);
-			var r = getPersonRotationAtClick(ball);
-			var p = getStandPosition(ball, r, setUpData.clickPos);
+			var ballPos = forCastBallPos(out ballTime);
+			var r = getPersonRotationAtClick(ballPos);
+			var p = getStandPosition(ballPos, r, setUpData.clickPos);
 			var personTime = maxTimeOfRunRotate(p, r);
 			if(ballTime > personTime + getAniPreTime()){
 				return 100;
