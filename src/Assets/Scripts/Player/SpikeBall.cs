@@ -59,11 +59,7 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 
 		standSpikeVel.Set(0, -spikeData.clickPos.y, spikeTowardsZ);
 		standSpikeVel = standSpikeVel.normalized * spikeSpeed;
-		var anim = ANI_SPIKE;
-		var aniDuration = spikeData.aniDura;
-		var timeToClick = spikeData.clickPreTime;
-		var clickType = PlayerClickBall.SPIKE;
-		base.init(anim, aniDuration, timeToClick, spikeData.clickPos, clickType, 0.85f);
+		base.init(ANI_SPIKE, spikeData.aniDura, spikeData.clickPreTime, spikeData.clickPos, PlayerClickBall.SPIKE, 0.85f);
 	}
 
 	protected override bool allowRunDelay(){
@@ -195,14 +191,14 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 	{
 		Player player = getPlayer();
 		float accel = Consts.ACCEL;
-		float Vz = finalVel.x,
+		float Vx = finalVel.x,
 			  Vy = finalVel.y;
 		float betweenTopBall = getPlayer().getMatch().volleyBall.transform.position.y;
 		float Vtotal = Mathf.Sqrt(2 * Mathf.Abs(accel) * betweenTopBall + Mathf.Pow(Vy, 2));
 		float t = (Vtotal + Vy) / Mathf.Abs(accel);
 		float floatValue = (1f - player.getAccurateProperty(floatLevel) / 100f) * player.getAccurateRadius();
-		Vz += MathU.randF(-floatValue, floatValue) / t;
-		return new Vector3(Vz, finalVel.y, finalVel.z);
+		Vx += MathU.randF(-floatValue, floatValue) / t;
+		return new Vector3(Vx, finalVel.y, finalVel.z);
 	}
 	protected override Vector3 checkClickEnd (PlayerClickBall e, DragDetector.DragLog userOp)
 	{
@@ -228,17 +224,15 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 						towardsDes = VolleyBall.getFlyVel(3f, xDir, 10f + MathU.randF(-1f, 1f));
 						towardsDes.z *= -player.getWhichPartGround();
 					}
-					int aaa = AbstractClickBall.PERFECT_TIMING;
 					towardsDes = towardsDes.normalized * 5f;
 					Vector3 finalVel = MathU.fixVelAlongDrag(towardsDes, new Vector2(0f, 1f), 40f, player.getDragScale());
 					if(Audio.instance){
 						Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
 					}
-					return accurateChange(finalVel, aaa);
+					return accurateChange(finalVel, AbstractClickBall.PERFECT_TIMING);
 					
 				}
 
-				int bbb = AbstractClickBall.PERFECT_TIMING;
 				Vector3 finalVel1 = MathU.fixVelAlongDrag(standSpikeVel, new Vector2(0f, 1f), 
                     40f, player.getDragScale());
 				if(Audio.instance){
@@ -268,7 +262,7 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 						}
 					}
 				}
-				return accurateChange(finalVel1, bbb);
+				return accurateChange(finalVel1, AbstractClickBall.PERFECT_TIMING);
 			}else{
 				if(userOp != null && userOp.hasDragDir())
 				{
@@ -295,13 +289,13 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 								towardsDes = VolleyBall.getFlyVel(3f, xDir, 10f + MathU.randF(-1f, 1f));
 								towardsDes.z *= -player.getWhichPartGround();
 							}
-							int toStateChance = AbstractClickBall.NORMAL_TIMING;
+							int timing = AbstractClickBall.NORMAL_TIMING;
 							if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.GOOD_TIMING){
 								player.setOperateLevel(Player.OPERATE_SHORT);
-								toStateChance = AbstractClickBall.GOOD_TIMING;
+								timing = AbstractClickBall.GOOD_TIMING;
 							}else if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.PERFECT_TIMING){
 								player.setOperateLevel(Player.OPERATE_LONG);
-								toStateChance = AbstractClickBall.PERFECT_TIMING;
+								timing = AbstractClickBall.PERFECT_TIMING;
 							}
 
 							towardsDes = towardsDes.normalized * 5f;
@@ -311,24 +305,24 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 								Audio.instance.playSound(Audio.STATE_AUDIO_NAME.SPIKE_OTHER);
 
 							}
-							PlayingData.setAchievementCount(3);
-							return accurateChange(finalVel, toStateChance);
+							PlayingData.setAchievementCount((int)PlayingData.achievementKey.lobMaster);
+							return accurateChange(finalVel, timing);
 						}
 						else
 						{
 
 
-							int toStateChance = AbstractClickBall.NORMAL_TIMING;
+							int timing = AbstractClickBall.NORMAL_TIMING;
 							if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.GOOD_TIMING){
 								player.setOperateLevel (Player.OPERATE_SHORT);
-								toStateChance = AbstractClickBall.GOOD_TIMING;
+								timing = AbstractClickBall.GOOD_TIMING;
 							}else if(resultDragHint(userOp.dragStartTime) == AbstractClickBall.PERFECT_TIMING){
 								player.setOperateLevel (Player.OPERATE_LONG);
-								toStateChance = AbstractClickBall.PERFECT_TIMING;
+								timing = AbstractClickBall.PERFECT_TIMING;
 
-								Vector3 net = player.getMatch().volleyBall.transform.position;
+								Vector3 ballPos = player.getMatch().volleyBall.transform.position;
 								if(GlobalDefine.PhoneLevel >= 0)
-								    SandEffect.playHitEffect(net);
+								    SandEffect.playHitEffect(ballPos);
 							}
 							
 
@@ -363,9 +357,9 @@ public class SpikeBall : AbstractClickBall , PlayerStates.CandidateClickState{
 							}
 							//开启成就
 
-							PlayingData.setAchievementCount(2);
+							PlayingData.setAchievementCount((int)PlayingData.achievementKey.aceSpiker);
 
-							return accurateChange(finalVel, toStateChance);
+							return accurateChange(finalVel, timing);
 						}
 						
 					}
