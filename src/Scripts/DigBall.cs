@@ -16,7 +16,7 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 		digBallData = getClickData (maleData, femaleData, m.getPlayer ().getGender ());
 
 		this.prepareRunSpeed = this.getMoveSpeed () * 2.2f;
-		this.minJumpDis = this.prepareRunSpeed * (digBallData.clickPreTime / 1f);
+		this.minJumpDis = this.prepareRunSpeed * digBallData.clickPreTime;
 
 		Vector3 digBallPos = this.digBallData.clickPos;
 		digBallPos.y = 0;
@@ -44,10 +44,9 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 	}
 
 	public static float getClickRelGroundDis(int gender) {
-		Vector3 v3 = gender == Player.MALE ? maleData.clickPos : femaleData.clickPos;
-		Vector3 tV3 = v3;
-		tV3.y = 0;
-		return tV3.magnitude;
+		Vector3 clickPos = gender == Player.MALE ? maleData.clickPos : femaleData.clickPos;
+		clickPos.y = 0;
+		return clickPos.magnitude;
 	}
 
 	public static float getDigHeight(int gender) {
@@ -78,16 +77,16 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 		Vector3 standPos = this.getStandPosition (forCastBallPos, r, digBallData.clickPos);
 		
 		
-		Quaternion cr = player.transform.rotation;
-		Quaternion qr = this.getPersonRotationAtClick (forCastBallPos);
-		float rotationEular = Quaternion.Angle (cr, qr);
+		Quaternion currentRotation = player.transform.rotation;
+		Quaternion clickRotation = this.getPersonRotationAtClick (forCastBallPos);
+		float rotationEular = Quaternion.Angle (currentRotation, clickRotation);
 		if (Mathf.Abs (rotationEular) < 5) {
-			player.transform.rotation = qr;
+			player.transform.rotation = clickRotation;
 			rotationEular = 0.0f;
 		}
 		
 		
-		float timeRotate = this.maxTimeOfRunRotate (standPos, qr);
+		float timeRotate = this.maxTimeOfRunRotate (standPos, clickRotation);
 
 		
 		float aniPreTime = getAniPreTime();
@@ -110,12 +109,12 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 		Vector3 playerPos = this.getPlayer().transform.position;
 		clickPos.y = playerPos.y;
 		Vector3 selfToBall = clickPos - playerPos;
-		angle = Quaternion.LookRotation(selfToBall);
-		return angle;
+		standRotation = Quaternion.LookRotation(selfToBall);
+		return standRotation;
 	}
 
 	Vector3 standPos;
-	Quaternion angle;
+	Quaternion standRotation;
 	protected override Vector3 getStandPosition (Vector3 clickPos, Quaternion r, Vector3 relPos) {
 		standPos = base.getStandPosition (clickPos, r, relPos);
 
@@ -128,8 +127,7 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 			return playerPos;
 		}
 		else {
-			Vector3 r1 = lastRunPos - dir * minJumpDis + playerPos;
-			return r1;
+			return lastRunPos - dir * minJumpDis + playerPos;
 		}
 	}
 
@@ -143,7 +141,7 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 			var speed = (standPos - player.transform.position).magnitude / timeForRun;
 			float rSpeed = player.getRawRotateSpeed ();
 
-			this.runTo (player, speed, rSpeed, standPos, this.angle, null, false,null);
+			this.runTo (player, speed, rSpeed, standPos, this.standRotation, null, false,null);
 		}
 		else{
 			if (player.isControlledRole ()) // it's controlled
@@ -179,8 +177,8 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 	protected override bool checkClickBegin(PlayerClickBall e) {
 		base.checkClickBegin(e);
 		//auto hint
-		if(getPlayer().isControlledRole() && this.isAutoSetDragHint() && PlayingData.getTeachState(1)==0){
-			getPlayer().team.getMatch ().stage.gameUI.tipToChoose.show(1);
+		if(getPlayer().isControlledRole() && this.isAutoSetDragHint() && PlayingData.getTeachState((int)PlayingData.teachKey.digTeach)==PlayingData.NO_TEACH){
+			getPlayer().team.getMatch ().stage.gameUI.tipToChoose.show((int)PlayingData.teachKey.digTeach);
 		}
 		return false;
 	}
@@ -194,9 +192,9 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 
 		Vector3 resultForce = new Vector3 ();
 		
-		if(PlayingData.getTeachState(1)==0){
-			PlayingData.saveTeachState(1);
-			PlayingData.saveTeachState(3);
+		if(PlayingData.getTeachState((int)PlayingData.teachKey.digTeach)==PlayingData.NO_TEACH){
+			PlayingData.saveTeachState((int)PlayingData.teachKey.digTeach);
+			PlayingData.saveTeachState((int)PlayingData.teachKey.receiveTeach);
 		}
 
 		float digPro = this.getDigPro ();
@@ -217,10 +215,10 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 
 
 		if(player.isControlledRole() && userOp!= null){
-			PlayingData.setAchievementCount(6);
+			PlayingData.setAchievementCount((int)PlayingData.achievementKey.defenceMaster);
 		}
 		
-		if (!player.isControlledRole () && PlayingData.getTeachState(2) == 1 && PlayingData.levelNumber == 0 && PlayingData.getFinishLevel() == 0) {
+		if (!player.isControlledRole () && PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == 1 && PlayingData.levelNumber == 0 && PlayingData.getFinishLevel() == 0) {
 			return volleyBall.rigidbody.velocity;
 		}
 
@@ -314,17 +312,17 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 
 	private int checkCanDig(){
 		Player player = this.getPlayer();
-		VolleyBall v = player.getMatch().volleyBall;
+		VolleyBall ball = player.getMatch().volleyBall;
 		
-		PosVelSim sm = player.getPosVelSim();
-		sm.reset(v.rigidbody.position, v.rigidbody.velocity, 0);
-		sm.setY(digBallData.clickPos.y);
-		float remainTime = sm.getTime();
-		Vector3 catchBallPos = sm.getPos();
+		PosVelSim posVelSim = player.getPosVelSim();
+		posVelSim.reset(ball.rigidbody.position, ball.rigidbody.velocity, 0);
+		posVelSim.setY(digBallData.clickPos.y);
+		float remainTime = posVelSim.getTime();
+		Vector3 catchBallPos = posVelSim.getPos();
 		Vector3 myPos = player.transform.position;
 		float dis = (catchBallPos - myPos).magnitude;
 		
-		if(!this.getPlayer().isControlledRole() && PlayingData.getTeachState(2) == 1 && PlayingData.levelNumber == 0){
+		if(!this.getPlayer().isControlledRole() && PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == 1 && PlayingData.levelNumber == 0){
 			return 0;
 		}
 		
@@ -336,15 +334,15 @@ public class DigBall : AbstractClickBall, PlayerStates.CandidateClickState {
 			return 0;
 		}
 		
-		Quaternion digPos = this.getPersonRotationAtClick (catchBallPos); // rotation that will run in a moment
-		Vector3 standPos = this.getStandPosition(catchBallPos, digPos, this.digBallData.clickPos);
-		Quaternion cr = player.transform.rotation;
-		float rotationEular = Quaternion.Angle (digPos, cr);
+		Quaternion digRotation = this.getPersonRotationAtClick (catchBallPos); // rotation that will run in a moment
+		Vector3 standPos = this.getStandPosition(catchBallPos, digRotation, this.digBallData.clickPos);
+		Quaternion currentRotation = player.transform.rotation;
+		float rotationEular = Quaternion.Angle (digRotation, currentRotation);
 		if (Mathf.Abs (rotationEular) < 5) {
-			digPos = cr;
+			digRotation = currentRotation;
 		}
 		
-		float timeRotate = this.maxTimeOfRunRotate (standPos, digPos);
+		float timeRotate = this.maxTimeOfRunRotate (standPos, digRotation);
 		// could not reach in time.
 		if (remainTime < (timeRotate + getAniPreTime())) {
 			return 0;
