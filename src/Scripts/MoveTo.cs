@@ -98,7 +98,7 @@ public class MoveTo {
 				ani.CrossFade(IdleBreath.ANI_BREATH);
 			}
 			else {
-				UnityEngine.Debug.LogError("player is not playing running animation when run end:");
+				Debug.LogError("player is not playing running animation when run end:");
 			}
 			arriveDest = true;
 			this.moveCallBack = null;
@@ -168,9 +168,9 @@ public class MoveTo {
 		
 		if (moveCallBack != null) {
 			float timeUsed = Time.time - runTimeStamp;
-			MoveCallBack mcb = this.moveCallBack;
+			MoveCallBack callBack = this.moveCallBack;
 			this.moveCallBack = null;
-			mcb(dest, timeUsed, runTimeStamp - startTimeStamp);			
+			callBack(dest, timeUsed, runTimeStamp - startTimeStamp);			
 		}
 
 	}

@@ -47,8 +47,8 @@ public class RotateTo {
 		rotateTimeStamp = Time.time + delayTime;
 
 
-		float ro = Quaternion.Angle (fromRotation, toRotation);
-		return MathU.getSlerpTime (ro, rotateSpeed) + delayTime;
+		float angle = Quaternion.Angle (fromRotation, toRotation);
+		return MathU.getSlerpTime (angle, rotateSpeed) + delayTime;
 	}
 
 	public void updateRotateTo() {
@@ -75,9 +75,9 @@ public class RotateTo {
 		this.arriveDestAngle = true;
 		if (this.rotateCallBack != null) {
 			this.rotatePlayer.transform.rotation = toRotation;
-			RotateCallBack tr = this.rotateCallBack;
+			RotateCallBack callBack = this.rotateCallBack;
 			rotateCallBack = null;
-			tr(toRotation, (Time.time - rotateTimeStamp), (rotateTimeStamp - startTimeStamp));
+			callBack(toRotation, (Time.time - rotateTimeStamp), (rotateTimeStamp - startTimeStamp));
 		}
 	}
 }
