@@ -66,7 +66,7 @@ public class Player : MatchBehavior
 
     public float accurateRadius;
 
-    private string[] des;
+    private string[] levelData;
 
     public float floatGreen;
     public float floatYellow;
@@ -118,10 +118,6 @@ public class Player : MatchBehavior
 
     private float getFatigueRawSpeed(float rawRunSpeed)
     {
-        int round = (int)(this.getMatch().getMatchDuration() / 60f);
-
-        int outRound = round - 4;
-
         return rawRunSpeed;
     }
 
@@ -156,11 +152,11 @@ public class Player : MatchBehavior
         {
             if (this.gender == MALE)
             {
-                return PlayingData.getPropertyNum(4);
+                return PlayingData.getPropertyNum((int)PlayingData.playerProperty.speedMan);
             }
-            return PlayingData.getPropertyNum(5);
+            return PlayingData.getPropertyNum((int)PlayingData.playerProperty.speedWoman);
         }
-        return int.Parse(des[4]);
+        return int.Parse(levelData[(int)PlayingData.levelTerm.speed]);
     }
 
     public bool isRedTeam()
@@ -174,12 +170,12 @@ public class Player : MatchBehavior
         {
             if (this.gender == MALE)
             {
-                return PlayingData.getPropertyNum(0);
+                return PlayingData.getPropertyNum((int)PlayingData.playerProperty.attackMan);
 
             }
-            return PlayingData.getPropertyNum(1);
+            return PlayingData.getPropertyNum((int)PlayingData.playerProperty.attackWoman);
         }
-        return int.Parse(des[2]);
+        return int.Parse(levelData[(int)PlayingData.levelTerm.attack]);
     }
 
     public float getDefenseProperty()
@@ -188,16 +184,16 @@ public class Player : MatchBehavior
         {
             if (this.gender == MALE)
             {
-                return PlayingData.getPropertyNum(2);
+                return PlayingData.getPropertyNum((int)PlayingData.playerProperty.defenceMan);
             }
-            return PlayingData.getPropertyNum(3);
+            return PlayingData.getPropertyNum((int)PlayingData.playerProperty.defenceWoman);
         }
-        return int.Parse(des[3]);
+        return int.Parse(levelData[(int)PlayingData.levelTerm.defence]);
     }
 
     public float getHangingBallProperty()
     {
-        return int.Parse(des[6]);
+        return int.Parse(levelData[(int)PlayingData.levelTerm.hangingBall]);
     }
 
     public float getAccurateProperty(int floatLevel)
@@ -206,11 +202,11 @@ public class Player : MatchBehavior
         {
             if (this.gender == MALE)
             {
-                accurate = PlayingData.getPropertyNum(6);
+                accurate = PlayingData.getPropertyNum((int)PlayingData.playerProperty.accurateMan);
             }
             else
             {
-                accurate = PlayingData.getPropertyNum(7);
+                accurate = PlayingData.getPropertyNum((int)PlayingData.playerProperty.accurateWoman);
             }
             if (floatLevel == 0)
             {
@@ -224,13 +220,13 @@ public class Player : MatchBehavior
         }
         if (floatLevel == 0)
         {
-            return int.Parse(des[5]);
+            return int.Parse(levelData[(int)PlayingData.levelTerm.accurate]);
         }
         if (floatLevel == 1)
         {
-            return int.Parse(des[5]) * (1 + this.getFloatYellow());
+            return int.Parse(levelData[(int)PlayingData.levelTerm.accurate]) * (1 + this.getFloatYellow());
         }
-        return int.Parse(des[5]) * (1 + this.getFloatGreen());
+        return int.Parse(levelData[(int)PlayingData.levelTerm.accurate]) * (1 + this.getFloatGreen());
     }
 
     public float getDragScale()
@@ -260,7 +256,7 @@ public class Player : MatchBehavior
         {
             attack = attacker.getAttackProperty();
         }
-        else if (attacker.getOperateLevel() == 1)
+        else if (attacker.getOperateLevel() == OPERATE_SHORT)
         {
             attack = attacker.getAttackProperty() * (1 + attacker.getFloatYellow());
         }
@@ -274,7 +270,7 @@ public class Player : MatchBehavior
         {
             defen = defenser.getDefenseProperty();
         }
-        else if (defenser.getOperateLevel() == 1)
+        else if (defenser.getOperateLevel() == OPERATE_SHORT)
         {
             defen = (defenser.getDefenseProperty() * (1 + defenser.getFloatYellow()));
         }
@@ -356,12 +352,12 @@ public class Player : MatchBehavior
     protected override void Awake()
     {
         base.Awake();
-        this.des = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
-        if (int.Parse(des[0]) == 0)
+        this.levelData = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
+        if (int.Parse(levelData[(int)PlayingData.levelTerm.sex]) == 0)
         {
             this.gender = Player.FEMALE;
         }
-        else if (int.Parse(des[0]) == 1)
+        else if (int.Parse(levelData[(int)PlayingData.levelTerm.sex]) == 1)
         {
             this.gender = Player.MALE;
         }
@@ -382,11 +378,11 @@ public class Player : MatchBehavior
             men.SetActiveRecursively(true);
             if (this.team == this.match.redTeam)
             {
-                this.manSkinObj.material.mainTexture = this.match.manSkin[(int)PlayingData.getManSkinNum()];
+                this.manSkinObj.material.mainTexture = this.match.manSkin[PlayingData.getManSkinNum()];
             }
             else
             {
-                this.manSkinObj.material.mainTexture = this.match.manSkin[System.Int32.Parse(des[11]) - 1];
+                this.manSkinObj.material.mainTexture = this.match.manSkin[int.Parse(levelData[(int)PlayingData.levelTerm.skinMan]) - 1];
             }
         }
         else
@@ -394,11 +390,11 @@ public class Player : MatchBehavior
             women.SetActiveRecursively(true);
             if (this.team == this.match.redTeam)
             {
-                this.womanSkinObj.material.mainTexture = this.match.womanSkin[(int)PlayingData.getWomanSkinNum()];
+                this.womanSkinObj.material.mainTexture = this.match.womanSkin[PlayingData.getWomanSkinNum()];
             }
             else
             {
-                this.womanSkinObj.material.mainTexture = this.match.womanSkin[System.Int32.Parse(des[12]) - 1];
+                this.womanSkinObj.material.mainTexture = this.match.womanSkin[int.Parse(levelData[(int)PlayingData.levelTerm.skinWoman]) - 1];
             }
         }
 
@@ -432,11 +428,11 @@ public class Player : MatchBehavior
         {
             if (this.getGender() == FEMALE)
             {
-                this.addHair(womanHairs[(int)PlayingData.getHairNum()]);
+                this.addHair(womanHairs[PlayingData.getHairNum()]);
             }
             else
             {
-                this.addHair(manHairs[(int)PlayingData.getHairNum()]);
+                this.addHair(manHairs[PlayingData.getHairNum()]);
             }
             if (PlayingData.getChooseCountry() >= 0)
             {
@@ -508,11 +504,11 @@ public class Player : MatchBehavior
         GameObject hairParent = MatchBehavior.findChild(this.findChild(this.getModelName()), HAIRPARENT);
         if (hairParent != null)
         {
-            Transform angel2 = hairParent.transform.FindChild(hairName);
-            if (angel2 == null)
+            Transform existingHair = hairParent.transform.FindChild(hairName);
+            if (existingHair == null)
             {
-                Object head = Resources.Load(hairName, typeof(GameObject));
-                GameObject hair = GameObject.Instantiate(head) as GameObject;
+                Object hairPrefab = Resources.Load(hairName, typeof(GameObject));
+                GameObject hair = GameObject.Instantiate(hairPrefab) as GameObject;
                 hair.transform.parent = hairParent.transform;
                 hair.transform.localPosition = new Vector3(0, 0, 0);
                 hair.transform.localRotation = Quaternion.Euler(0, 0, 0);
@@ -655,8 +651,8 @@ public class Player : MatchBehavior
     public bool ballWillFallIn(int whichPartGround)
     {
         Vector3 ball = this.forCastBallPos(0);
-        float xMin = -4f;
-        float xMax = 4f;
+        float xMin = Consts.PLAYER_MIN_X;
+        float xMax = Consts.PLAYER_MAX_X;
         float zMin = -8f;
         float zMax = 8f;
         if (whichPartGround > 0)
@@ -671,11 +667,11 @@ public class Player : MatchBehavior
     }
 
     // 根据球速和高度，计算距离地面的时间。
-    public float estimateTimeLeft(VolleyBall ball, float he)
+    public float estimateTimeLeft(VolleyBall ball, float height)
     {
         PosVelSim posVelSim = this.getPosVelSim();
         posVelSim.reset(ball.rigidbody.position, ball.rigidbody.velocity, 0);
-        posVelSim.setY(he, true);
+        posVelSim.setY(height, true);
         return posVelSim.getTime();
     }
 
@@ -688,25 +684,24 @@ public class Player : MatchBehavior
     {
         Vector3 result = avoidPos;
         float sign = Mathf.Sign(avoidPos.x);
-        float tempZ = 0;
+        float signZ = 0;
         if (avoidPos.z > 0)
         {
-            tempZ = Mathf.Sign(avoidPos.z - 2f);
+            signZ = Mathf.Sign(avoidPos.z - 2f);
         }
         else
         {
-            tempZ = Mathf.Sign(avoidPos.z - -2f);
+            signZ = Mathf.Sign(avoidPos.z - -2f);
         }
-        float AVO = Consts.GROUND_WIDTH / 4;
-        result.x -= AVO * sign + MathU.randF(-0.5f, 0.5f);
-        result.z -= AVO * tempZ + MathU.randF(-0.5f, 0.5f);
+        float avoidDistance = Consts.GROUND_WIDTH / 4;
+        result.x -= avoidDistance * sign + MathU.randF(-0.5f, 0.5f);
+        result.z -= avoidDistance * signZ + MathU.randF(-0.5f, 0.5f);
         return result;
     }
 
     public bool isDebugPlayer()
     {
-        string s = name;
-        return s.EndsWith("B1");
+        return name.EndsWith("B1");
     }
 
     public bool isControlledRole()
