@@ -77,33 +77,33 @@ public class PlayerStates : StateManager
 
     public override void init()
     {
-        IdleBreath state1 = new IdleBreath(this);
-        TeamPrepare state2 = new TeamPrepare(this);
-        ServeBall state3 = new ServeBall(this);
-        ReceiveBall state5 = new ReceiveBall(this);
-        SpikeBall state6 = new SpikeBall(this);
-        DigBall state7 = new DigBall(this);
-        WaitPassBall state8 = new WaitPassBall(this);
-        WaitBallReturn state4 = new WaitBallReturn(this);
-        AssistReceiveBall state9 = new AssistReceiveBall(this);
-        SetUpBall state10 = new SetUpBall(this);
-        BlockBall state11 = new BlockBall(this);
+        IdleBreath idleBreath = new IdleBreath(this);
+        TeamPrepare teamPrepare = new TeamPrepare(this);
+        ServeBall serveBall = new ServeBall(this);
+        ReceiveBall receiveBall = new ReceiveBall(this);
+        SpikeBall spikeBall = new SpikeBall(this);
+        DigBall digBall = new DigBall(this);
+        WaitPassBall waitPassBall = new WaitPassBall(this);
+        WaitBallReturn waitBallReturn = new WaitBallReturn(this);
+        AssistReceiveBall assistReceiveBall = new AssistReceiveBall(this);
+        SetUpBall setUpBall = new SetUpBall(this);
+        BlockBall blockBall = new BlockBall(this);
 
-        WaitOperation state12 = new WaitOperation(this, state5, state6);
+        WaitOperation waitOperation = new WaitOperation(this, receiveBall, spikeBall);
 
         PlayerState[] states = {
-            state1,
-            state2,
-            state3,
-            state4,
-            state5,
-            state6,
-            state7,
-            state8,
-            state9,
-            state10,
-            state11,
-            state12};
+            idleBreath,
+            teamPrepare,
+            serveBall,
+            waitBallReturn,
+            receiveBall,
+            spikeBall,
+            digBall,
+            waitPassBall,
+            assistReceiveBall,
+            setUpBall,
+            blockBall,
+            waitOperation};
 
         init(states, IdleBreathInt);
     }
