@@ -154,9 +154,9 @@ public abstract class PlayerState : UpdatableState
     public float timeOfRotateTo(Quaternion angle)
     {
         Player player = getPlayer();
-        Quaternion rawr = player.transform.rotation;
+        Quaternion rotation = player.transform.rotation;
         float rotateSpeed = getRotateSpeed();
-        float relAngle = Quaternion.Angle(rawr, angle);
+        float relAngle = Quaternion.Angle(rotation, angle);
         float time = MathU.getSlerpTime(relAngle, rotateSpeed);
         return time;
     }
@@ -305,9 +305,6 @@ public abstract class PlayerState : UpdatableState
     public override void enterState()
     {
         base.enterState();
-        if (!getPlayer().isRedTeam())
-        {
-        }
     }
 
     public override void exitState()
@@ -402,14 +399,14 @@ public abstract class PlayerState : UpdatableState
 
         if (Mathf.Abs(timeDragHint(pressTime) - 0.5f) <= perfectAbsDis)
         {
-            return 2;
+            return AbstractClickBall.PERFECT_TIMING;
         }
         if (Mathf.Abs(timeDragHint(pressTime) - 0.5f) > perfectAbsDis &&
             Mathf.Abs(timeDragHint(pressTime) - 0.5f) <= 2 * perfectAbsDis)
         {
-            return 1;
+            return AbstractClickBall.GOOD_TIMING;
         }
-        return 0;
+        return AbstractClickBall.NORMAL_TIMING;
     }
 
     public delegate bool CheckPlay();
