@@ -27,8 +27,8 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
     public ReceiveBall(PlayerStates m)
         : base(m)
     {
-        int g = m.getPlayer().getGender();
-        receiveData = AbstractClickBall.getClickData(maleData, femaleData, g);
+        int gender = m.getPlayer().getGender();
+        receiveData = AbstractClickBall.getClickData(maleData, femaleData, gender);
 
         string aniName = ANI_RECEIVEBALL;
         float aniDura = receiveData.aniDura;
@@ -36,12 +36,12 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
         Vector3 clickPos = receiveData.clickPos;
         int clickType = PlayerClickBall.RECEIVE;
 
-        float beforeN = 1.2f;
-        if (g == Player.FEMALE)
+        float aniSpeed = 1.2f;
+        if (gender == Player.FEMALE)
         {
-            beforeN = 1.3f;
+            aniSpeed = 1.3f;
         }
-        init(aniName, aniDura, clickPreTime, clickPos, clickType, beforeN);
+        init(aniName, aniDura, clickPreTime, clickPos, clickType, aniSpeed);
     }
 
     public override void enterState()
@@ -69,14 +69,13 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
 
     protected override bool checkClickBegin(PlayerClickBall e)
     {
-        Player player = getPlayer();
         propertyVSFailed = false;
 
         if (getPlayer().isControlledRole() && isAutoSetDragHint() == true)
         {
-            if (PlayingData.getTeachState(3) == 0)
+            if (PlayingData.getTeachState((int)PlayingData.teachKey.receiveTeach) == PlayingData.NO_TEACH)
             {
-                getPlayer().team.getMatch().stage.gameUI.tipToChoose.show(3);
+                getPlayer().team.getMatch().stage.gameUI.tipToChoose.show((int)PlayingData.teachKey.receiveTeach);
             }
         }
         return base.checkClickBegin(e);
@@ -94,10 +93,10 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
         {
             propertyVSFailed = false;
 
-            if (PlayingData.getTeachState(3) == 0)
+            if (PlayingData.getTeachState((int)PlayingData.teachKey.receiveTeach) == PlayingData.NO_TEACH)
             {
-                PlayingData.saveTeachState(3);
-                PlayingData.saveTeachState(1);
+                PlayingData.saveTeachState((int)PlayingData.teachKey.receiveTeach);
+                PlayingData.saveTeachState((int)PlayingData.teachKey.digTeach);
             }
         }
         else
@@ -127,7 +126,7 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
             {
                 if (userOp != null)
                 {
-                    if (this.resultDragHint(userOp.dragStartTime) == 2)
+                    if (this.resultDragHint(userOp.dragStartTime) == PERFECT_TIMING)
                     {
                         if (setter.transform.position.z <= beforeNet)
                         {
@@ -145,7 +144,7 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
                     {
                         setWaitEndGoto(PlayerStates.WaitPassBall);
                     }
-                    PlayingData.setAchievementCount(6);
+                    PlayingData.setAchievementCount((int)PlayingData.achievementKey.defenceMaster);
                 }
                 else
                 {
@@ -181,7 +180,7 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
                 float targetZ = -forSpikeZ * 2;
                 targetZ += Mathf.Sign(targetZ) * MathU.randF(0.7f, 1f);
 
-                if (PlayingData.getTeachState(2) == 0 && PlayingData.levelNumber == 0)
+                if (PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH && PlayingData.levelNumber == 0)
                 {
                     retVel = VolleyBall.getFlyVelOverNet(forSpikeZ, 3f, 2, targetZ);
                 }
@@ -250,7 +249,7 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
 
         if (!player.isRedTeam())
         {
-            if (PlayingData.getTeachState(2) == 0 && PlayingData.levelNumber == 0)
+            if (PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH && PlayingData.levelNumber == 0)
             {
                 return false;
             }
@@ -292,12 +291,12 @@ public class ReceiveBall : AbstractClickBall, PlayerStates.CandidateClickState
 
         if (!player.isControlledRole())
         {
-            if (PlayingData.getTeachState(2) == 0 && PlayingData.levelNumber == 0)
+            if (PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == PlayingData.NO_TEACH && PlayingData.levelNumber == 0)
             {
                 Debug.LogError("wocao");
                 return 100;
             }
-            if (PlayingData.getTeachState(2) == 1 && PlayingData.levelNumber == 0)
+            if (PlayingData.getTeachState(PlayingData.TEACH_STATE_SPIKE) == 1 && PlayingData.levelNumber == 0)
             {
                 Debug.LogError("jiebudao");
                 return 0;
