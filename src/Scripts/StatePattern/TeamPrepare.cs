@@ -54,14 +54,12 @@ public class TeamPrepare : PlayerState
         {
             if (role == Player.PlayerRole.MainPlayer)
             {
-                Player.PlayerRole switchole = Player.PlayerRole.AssistPlayer;
-                player.setPlayerRole(switchole);
+                player.setPlayerRole(Player.PlayerRole.AssistPlayer);
                 playerStateM.switchState(PlayerStates.BlockBall);
             }
             else
             {
-                Player.PlayerRole switchole = Player.PlayerRole.MainPlayer;
-                player.setPlayerRole(switchole);
+                player.setPlayerRole(Player.PlayerRole.MainPlayer);
                 playerStateM.switchState(PlayerStates.WaitReturn);
             }
         }
@@ -84,8 +82,8 @@ public class TeamPrepare : PlayerState
         Team team = player.team;
         Player friend = player.getFriendPlayer();
 
-        UnityEngine.Vector3 playerPos = player.transform.position;
-        UnityEngine.Vector3 friendPos = friend.transform.position;
+        Vector3 playerPos = player.transform.position;
+        Vector3 friendPos = friend.transform.position;
 
         var decision = player.team.getCacheValue(DECISION_KEY) as TeamPrepareDecision;
         if (decision == null || decision.atWhichRA != player.team.getRACount())
@@ -94,17 +92,17 @@ public class TeamPrepare : PlayerState
             decision.atWhichRA = team.getRACount();
             decision.putterName = player.name;
             decision.stateWhenPut = PlayerStates.TeamPrepare;
-            float whichPartZ = 1;
+            float whichPartX = 1;
             //不在同一象限时，根据position.x正负即可。
             if (playerPos.x * friendPos.x < 0)
             {
-                whichPartZ = Mathf.Sign(playerPos.x);
+                whichPartX = Mathf.Sign(playerPos.x);
             }
             else//双方都在左侧或者右侧时，则牵扯到谁需要踩中线的问题。
             {
-                whichPartZ = player.name.EndsWith("1") ? 1 : -1;
+                whichPartX = player.name.EndsWith("1") ? 1 : -1;
             }
-            if (whichPartZ > 0)
+            if (whichPartX > 0)
             {
                 decision.leftPlayerName = player.name;
                 decision.rightPlayerName = friend.name;
@@ -128,14 +126,14 @@ public class TeamPrepare : PlayerState
 
     void handleEvent(MatchEvent e)
     {
-        PlayerClickBall ball = e as PlayerClickBall;
-        if (ball != null)
+        PlayerClickBall clickBallEvent = e as PlayerClickBall;
+        if (clickBallEvent != null)
         {
             Player player = getPlayer();
             Player friend = player.getFriendPlayer();
-            Player clicker = ball.clicker;
+            Player clicker = clickBallEvent.clicker;
             Team team = clicker.team;
-            bool intended = ball.intentForPartner();
+            bool intended = clickBallEvent.intentForPartner();
 
             if (player.team != team)
             {
@@ -146,8 +144,8 @@ public class TeamPrepare : PlayerState
                     {
                         Player.PlayerRole role;
 
-                        UnityEngine.Vector3 clkPos = clicker.transform.position;
-                        UnityEngine.Vector3 pPos = player.transform.position;
+                        Vector3 clkPos = clicker.transform.position;
+                        Vector3 pPos = player.transform.position;
                         if (clkPos.x * pPos.x >= 0)
                         {
                             role = Player.PlayerRole.AssistPlayer;
@@ -217,11 +215,10 @@ public class TeamPrepare : PlayerState
         handleEvent(e);
     }
 
-    UnityEngine.Vector3 getDest(float whichPartOnDuty)
+    Vector3 getDest(float whichPartOnDuty)
     {
         Player player = getPlayer();
-        UnityEngine.Vector3 dest ;
-        dest = new Vector3();
+        Vector3 dest = new Vector3();
         dest.x = Consts.GROUND_WIDTH/4 * whichPartOnDuty;
         dest.y = 0;
         dest.z = MathU.randF(3.0f, 4.0f) * player.getWhichPartGround();
