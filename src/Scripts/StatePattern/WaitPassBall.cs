@@ -26,8 +26,8 @@ public class WaitPassBall : PlayerState
         var friendPos = friend.transform.position;
         Vector3 dest = new Vector3();
         float z = me.getWhichPartGround() * MathU.randF(1, 2);
-        float gor = me.transform.position.x - friendPos.x;
-        float x = friendPos.x + MathU.randF(0.5f, 1.2f) * Mathf.Sign(gor);
+        float xFromFriend = me.transform.position.x - friendPos.x;
+        float x = friendPos.x + MathU.randF(0.5f, 1.2f) * Mathf.Sign(xFromFriend);
 
         x = Mathf.Clamp(x, Consts.PLAYER_MIN_X + 0.5f, Consts.PLAYER_MAX_X - 0.5f);
         dest.Set(x, 0, z);
