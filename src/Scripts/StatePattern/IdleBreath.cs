@@ -11,7 +11,7 @@ public class IdleBreath : PlayerState {
 		int whichPartGround = player.getWhichPartGround ();
 
 		bool isSingle = player.gameObject.name.EndsWith ("1");
-		if(PlayingData.getTeachState(0) == 0){
+		if(PlayingData.getTeachState(PlayingData.TEACH_STATE_SERVE) == PlayingData.NO_TEACH){
 			if (whichPartGround > 0) {
 				if(isSingle)
 					return new Vector3 (-2f , 0, 6);
@@ -27,14 +27,14 @@ public class IdleBreath : PlayerState {
 		else{
 			if (whichPartGround > 0) {
 				if(isSingle)
-					return new Vector3 (-2f + MathU.randF(-1,1) * 1, 0, 4 + MathU.randF(-1,1) * 3);
+					return new Vector3 (-2f + MathU.randF(-1,1), 0, 4 + MathU.randF(-1,1) * 3);
 				else
-					return new Vector3 (2f + MathU.randF(-1,1) * 1 , 0, 4 + MathU.randF(-1,1) * 3);
+					return new Vector3 (2f + MathU.randF(-1,1), 0, 4 + MathU.randF(-1,1) * 3);
 			} else {
 				if(isSingle)
-					return new Vector3 (-2f + MathU.randF(-1,1) * 1, 0, -4 + MathU.randF(-1,1) * 3);
+					return new Vector3 (-2f + MathU.randF(-1,1), 0, -4 + MathU.randF(-1,1) * 3);
 				else
-					return new Vector3 (2f + MathU.randF(-1,1) * 1, 0, -4 + MathU.randF(-1,1) * 3);
+					return new Vector3 (2f + MathU.randF(-1,1), 0, -4 + MathU.randF(-1,1) * 3);
 			}
 		}
 	}
@@ -59,8 +59,8 @@ public class IdleBreath : PlayerState {
 			ani.CrossFade(ANI_BREATH);
 
 			int partGround = player.getWhichPartGround();
-			float rs = player.getRawRunSpeed();
-			float rt = player.getRawRotateSpeed();
+			float runSpeed = player.getRawRunSpeed();
+			float rotateSpeed = player.getRawRotateSpeed();
 
 			Vector3 targetpos = getPreparePosition(player);
 
@@ -75,7 +75,7 @@ public class IdleBreath : PlayerState {
 			Match.addDelayTask(delegate(System.Object thiz){
 				player.getMatch().referee.playerHoming(player);
 			},0.1f);
-			this.runTo(player, rs, rt, targetpos, targetRotate, new RunTo.RunEndCallBack(runToEnd), true, null, delayTime);
+			this.runTo(player, runSpeed, rotateSpeed, targetpos, targetRotate, new RunTo.RunEndCallBack(runToEnd), true, null, delayTime);
 		}
 
 		playAcciAnimation (null, null, 0.5f, 40, false);
@@ -110,10 +110,10 @@ public class IdleBreath : PlayerState {
 
 			if (isServeClick && isContact && isOtherTeamClick) {
 				Vector3 clickPos = player.forCastBallPos (1);
-				Vector3 ps1 = player.transform.position;
-				Vector3 ps2 = friendPlayer.transform.position;
-				float dis1 = (clickPos - ps1).magnitude;
-				float dis2 = (clickPos - ps2).magnitude;
+				Vector3 playerPos = player.transform.position;
+				Vector3 friendPos = friendPlayer.transform.position;
+				float dis1 = (clickPos - playerPos).magnitude;
+				float dis2 = (clickPos - friendPos).magnitude;
 				if (dis1 < dis2) {
 					player.setPlayerRole (Player.PlayerRole.MainPlayer);
 					friendPlayer.setPlayerRole (Player.PlayerRole.AssistPlayer);
@@ -131,11 +131,11 @@ public class IdleBreath : PlayerState {
 		PlayerClickBall clickBallEvent = e as PlayerClickBall; 
 		Player player = getPlayer ();
 
-		var choose = clickBallEvent.intentForPartner ();
+		bool forPartner = clickBallEvent.intentForPartner ();
 		bool isContact = clickBallEvent.phase == PlayerClickBall.CONTACT;
 		bool isOtherTeamClick = clickBallEvent.clicker.team != player.team;
 
-		if (isOtherTeamClick && isContact && !choose) {
+		if (isOtherTeamClick && isContact && !forPartner) {
 			playerStateM.switchState (PlayerStates.RecevieBall);
 		}
 	}
@@ -144,9 +144,9 @@ public class IdleBreath : PlayerState {
 		Player player = getPlayer ();
 		PlayerClickBall clickBallEvent = e as PlayerClickBall;
 		if (clickBallEvent != null) {
-			int id = clickBallEvent.clickType;
+			int clickType = clickBallEvent.clickType;
 			int phase = clickBallEvent.phase;
-			if (id == PlayerClickBall.SERVE && phase == PlayerClickBall.CONTACT) {
+			if (clickType == PlayerClickBall.SERVE && phase == PlayerClickBall.CONTACT) {
 				if (clickBallEvent.clicker.team == player.team) {//Serve is friend's team
 					playerStateM.switchState (PlayerStates.BlockBall);
 				}
