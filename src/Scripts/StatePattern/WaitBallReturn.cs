@@ -33,7 +33,7 @@ public class WaitBallReturn : PlayerState
     private void runToCallBack()
     {
         getPlayer().getAnimation().CrossFade(IdleBreath.ANI_BREATH);
-        var left = new CheckPlay(() =>
+        var notRunning = new CheckPlay(() =>
                 {
                     if (playerIsRunning())
                     {
@@ -41,7 +41,7 @@ public class WaitBallReturn : PlayerState
                     }
                     return true;
                 });
-        playAcciAnimation(left, left);
+        playAcciAnimation(notRunning, notRunning);
     }
 
     public override void update()
@@ -66,8 +66,7 @@ public class WaitBallReturn : PlayerState
                 if (click.phase == PlayerClickBall.BEGIN
                     && click.clickType == PlayerClickBall.SPIKE)
                 {
-                    Vector3 tmp;
-                    tmp = new Vector3(0, 0, 0);
+                    Vector3 tmp = new Vector3(0, 0, 0);
                     Vector3 clickPos = click.clickPos;
                     var faceTo = player.getTeamFaceTo();
 
@@ -105,8 +104,7 @@ public class WaitBallReturn : PlayerState
                         {
                             float minPosX = -Consts.GROUND_WIDTH / 2 + minDigDisFromBall;
                             float maxPosX = Consts.GROUND_WIDTH / 2 - minDigDisFromBall;
-                            float tmpX = tmp.x;
-                            tmp.x = Mathf.Clamp(tmpX, minPosX, maxPosX);
+                            tmp.x = Mathf.Clamp(tmp.x, minPosX, maxPosX);
                         }
                     }
                     fixRunSpeedInNextRun(0.2f);
@@ -132,8 +130,7 @@ public class WaitBallReturn : PlayerState
     {
         var player = getPlayer();
         var pos = player.transform.position;
-        Vector3 tmp;
-        tmp = new Vector3();
+        Vector3 tmp = new Vector3();
 
         PosVelSim simer = player.getPosVelSim();
 
