@@ -172,7 +172,7 @@ public class Audio : MonoBehaviour
     }
 	
 	
-	private void audioPlaySolo(GameObject audioPlayer, AudioClip audioSource, bool isLoop, bool isMusic){
+	private void audioPlaySolo(GameObject audioPlayer, AudioClip clip, bool isLoop, bool isMusic){
 		audioPlayer.audio.loop = isLoop;
 		
 		if(isMusic){
@@ -182,7 +182,7 @@ public class Audio : MonoBehaviour
 		}
 		
 		if(!audioPlayer.audio.isPlaying){
-			audioPlayer.audio.clip = audioSource;
+			audioPlayer.audio.clip = clip;
 			audioPlayer.audio.Play();
 		}
    
