@@ -132,18 +132,18 @@ public partial class ChooseMenuRoot : MonoBehaviour
 			Destroy(womanHairObj);
 		}
 		
-		GameObject hair_m = findChild(model, HAIRPARENT);
+		GameObject hairParent = findChild(model, HAIRPARENT);
 		
-		if(hair_m != null ){
+		if(hairParent != null ){
 			
-			Transform hairChild = hair_m.transform.FindChild(hairName);
+			Transform hairChild = hairParent.transform.FindChild(hairName);
 			
 			if(hairChild == null){
-			    UnityEngine.Object texture = Resources.Load(hairName,typeof(GameObject));
+			    UnityEngine.Object hairPrefab = Resources.Load(hairName,typeof(GameObject));
 			    
-			    GameObject hair = Instantiate(texture) as GameObject;
+			    GameObject hair = Instantiate(hairPrefab) as GameObject;
 			    
-			    hair.transform.parent = hair_m.transform;
+			    hair.transform.parent = hairParent.transform;
 			    hair.transform.localPosition = new Vector3(0,0,0);
 			    hair.transform.localRotation = Quaternion.Euler(0,0,0);
 			    if(addressObj == manHairObj){
@@ -227,14 +227,14 @@ public partial class ChooseMenuRoot : MonoBehaviour
 
         PlayingData.saveSkinNum();
 		PlayingData.saveChooseCountry();
-		PlayingData.savePropertyNum(0,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[3]));
-		PlayingData.savePropertyNum(1,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[3]));
-		PlayingData.savePropertyNum(2,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[4]));
-		PlayingData.savePropertyNum(3,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[4]));
-		PlayingData.savePropertyNum(4,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[5]));
-		PlayingData.savePropertyNum(5,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[5]));
-		PlayingData.savePropertyNum(6,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[6]));
-		PlayingData.savePropertyNum(7,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[6]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.attackMan,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[3]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.attackWoman,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[3]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.defenceMan,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[4]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.defenceWoman,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[4]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.speedMan,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[5]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.speedWoman,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[5]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.accurateMan,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[6]));
+		PlayingData.savePropertyNum((int)PlayingData.playerProperty.accurateWoman,float.Parse(PlayingData.countryList[PlayingData.getChooseCountry()].Split(GlobalDefine.Data_Little_Symbol)[6]));
 		
 	}
 	private void confirmNoButtonClick(GameObject button){
@@ -242,7 +242,7 @@ public partial class ChooseMenuRoot : MonoBehaviour
 	}
 	
 	public void backClicked(GameObject button){
-		if(PlayingData.getTeachState(0) == 0){
+		if(PlayingData.getTeachState(PlayingData.TEACH_STATE_SERVE) == PlayingData.NO_TEACH){
 			return;
 		}
 		if(chooseLevel.active){
@@ -273,7 +273,7 @@ public partial class ChooseMenuRoot : MonoBehaviour
 			}
 			
 			if(Application.loadedLevelName.Equals(SceneSwitch.chooseMenu) && TeachCT.instance.levelChooseCT != null){
-				if(TeachCT.teachState[4] == 0){
+				if(TeachCT.teachState[(int)TeachCT.teachItem.LevelChooseCT] == 0){
 				    TeachCT.instance.levelChooseCT.SetActiveRecursively(true);
 				}
 			    TeachCT.instance.chooseCountryHand.SetActiveRecursively(false);
