@@ -29,7 +29,7 @@ public class ChooseCountry : MonoBehaviour,ChooseMenuRoot.ButtonClickHandler
 		
 		float consume;
 		string[] value = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
-		consume = float.Parse(value[1]);
+		consume = float.Parse(value[(int)PlayingData.levelTerm.cost]);
 		if(EnergyCT.useEnergy(consume)){
 			FlurryMap.flurrySwitch(FlurryMap.flurryState.Challenge_enter, PlayingData.levelNumber + 1);
 			if(FlurryMap.getFlurryFirstEnterLevel() == PlayingData.levelNumber + 1){

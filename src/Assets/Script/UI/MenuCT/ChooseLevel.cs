@@ -71,7 +71,7 @@ public class ChooseLevel : MonoBehaviour {
 			
 			string[] totalPlayProperty = PlayingData.playerPropertyData[PlayingData.levelNumber].Split(GlobalDefine.Data_Little_Symbol);
 			
-			ChooseMenuRoot.instance.startEnergyNum.text = totalPlayProperty[1];
+			ChooseMenuRoot.instance.startEnergyNum.text = totalPlayProperty[(int)PlayingData.levelTerm.cost];
 			
 			currentChooseTip = chooseedTip[int.Parse(button.name.Substring(button.name.Length-1,1))-1];
 			currentChooseTip.SetActiveRecursively(true);
