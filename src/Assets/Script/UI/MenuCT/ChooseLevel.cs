@@ -22,10 +22,10 @@ public class ChooseLevel : MonoBehaviour {
 		for(int chooseButton = 0;chooseButton < 5;chooseButton ++){//遍历出所有按钮，并且添加监听函数
 			if(CLButton[chooseButton] != null){
 
-				string str1 = CLButton[chooseButton].name;
-				string str2 = gameObject.name;
+				string buttonName = CLButton[chooseButton].name;
+				string pageName = gameObject.name;
 
-				int levelNumber = (str2[str2.Length-1]-48-1)*5 + (str1[str1.Length-1]-48)-1;
+				int levelNumber = (pageName[pageName.Length-1]-48-1)*5 + (buttonName[buttonName.Length-1]-48)-1;
 				UIEventListener.Get(CLButton[chooseButton]).onClick = chooseLevelButtonClick;
 				chooseedTip[chooseButton].SetActiveRecursively(false);
 				if(PlayingData.getFinishLevel() >= levelNumber){
@@ -50,15 +50,15 @@ public class ChooseLevel : MonoBehaviour {
 	
 	void chooseLevelButtonClick(GameObject button){
 		
-		string str1 = button.name;//由按钮名称末位1-5取得关卡号
+		string buttonName = button.name;//由按钮名称末位1-5取得关卡号
 		
-		string str2 = gameObject.name;
+		string pageName = gameObject.name;
 
-		int levelNumber = (str2[str2.Length-1]-48-1)*5 + (str1[str1.Length-1]-48)-1;
+		int levelNumber = (pageName[pageName.Length-1]-48-1)*5 + (buttonName[buttonName.Length-1]-48)-1;
 
 		if(PlayingData.getFinishLevel() >= levelNumber){
 			
-			PlayingData.levelNumber = (str2[str2.Length-1]-48-1)*5+(str1[str1.Length-1]-48)-1;
+			PlayingData.levelNumber = (pageName[pageName.Length-1]-48-1)*5+(buttonName[buttonName.Length-1]-48)-1;
 			
 			if(currentTween != null){
 				currentTween.GetComponent<UISprite>().depth = 8;
