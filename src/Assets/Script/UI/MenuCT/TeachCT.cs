@@ -27,15 +27,15 @@ public class TeachCT : MonoBehaviour {
 			teachState[i] = PlayerPrefs.GetInt(((teachItem)i).ToString(), 0);
 		}
 		if (Application.loadedLevelName.Equals(SceneSwitch.mainMenu) && challengeCT != null) {
-			if (teachState[0] == 0) {
+			if (teachState[(int)teachItem.challengeCT] == 0) {
 				challengeCT.SetActiveRecursively(true);
 			}
-			else if (teachState[2] == 0) {
+			else if (teachState[(int)teachItem.quickGameCT] == 0) {
 				quickGameCT.SetActiveRecursively(true);
 			}
 		}
 		else if (Application.loadedLevelName.Equals(SceneSwitch.chooseMenu) && chooseCountry != null) {
-			if (teachState[3] == 0) {
+			if (teachState[(int)teachItem.chooseCountryCT] == 0) {
 				chooseCountry.SetActiveRecursively(true);
 			}
 		}
@@ -43,7 +43,7 @@ public class TeachCT : MonoBehaviour {
 	public void quickGameClick () {
 		FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_quickGame);
 		quickGameCT.SetActiveRecursively(false);
-		teachState[2] = 1;
+		teachState[(int)teachItem.quickGameCT] = 1;
 		PlayerPrefs.SetInt(teachItem.quickGameCT.ToString(), 1);
 	}
 	public void firstComeClick () {
@@ -51,8 +51,8 @@ public class TeachCT : MonoBehaviour {
 		FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_challenge);
 		firstComeCT.SetActiveRecursively(false);
 		challengeCT.SetActiveRecursively(true);
-		teachState[1] = 1;
-		teachState[0] = 1;
+		teachState[(int)teachItem.firstComeCT] = 1;
+		teachState[(int)teachItem.challengeCT] = 1;
 		PlayerPrefs.SetInt(teachItem.firstComeCT.ToString(), 1);
 		PlayerPrefs.SetInt(teachItem.challengeCT.ToString(), 1);
 	}
@@ -60,14 +60,14 @@ public class TeachCT : MonoBehaviour {
 		FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_chooseCountry_1);
 		chooseCountry.SetActiveRecursively(false);
 		chooseCountryHand.SetActiveRecursively(true);
-		teachState[3] = 1;
+		teachState[(int)teachItem.chooseCountryCT] = 1;
 		PlayerPrefs.SetInt(teachItem.chooseCountryCT.ToString(), 1);
 	}
 	public void levelChooseClick () {
 		FlurryMap.flurrySwitch(FlurryMap.flurryState.Guide_LevelChoose);
 		levelChooseCT.SetActiveRecursively(false);
 		levelChooseHand.SetActiveRecursively(true);
-		teachState[4] = 1;
+		teachState[(int)teachItem.LevelChooseCT] = 1;
 		PlayerPrefs.SetInt(teachItem.LevelChooseCT.ToString(), 1);
 	}
 	// Update is called once per frame
