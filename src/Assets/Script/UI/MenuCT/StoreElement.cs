@@ -279,10 +279,10 @@ public class StoreElement : MonoBehaviour {
 			}
 			else if (myLabel.text == dopeUse && PlayingData.getStoreTools (int.Parse (gameObject.name)) > 0) {
 				switch (int.Parse(gameObject.name)) {
-				case 0:
+				case (int)PlayingData.toolTerm.attackTool:
 					if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P1) {
-						if (PlayingData.toPropertyFullCount(0) > 0) {
-							PlayingData.savePropertyNum(0, PlayingData.getPropertyNum(0) + 1);
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.attackMan) > 0) {
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.attackMan, PlayingData.getPropertyNum((int)PlayingData.playerProperty.attackMan) + 1);
 							FourProperty.instance.showEffect(0, 1);
 							FourProperty.instance.setMyValue(true);
 						} else {
@@ -290,9 +290,9 @@ public class StoreElement : MonoBehaviour {
 						}
 					}
 					else if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P2) {
-						if (PlayingData.toPropertyFullCount(1) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.attackWoman) > 0) {
 							
-							PlayingData.savePropertyNum(1, PlayingData.getPropertyNum(1) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.attackWoman, PlayingData.getPropertyNum((int)PlayingData.playerProperty.attackWoman) + 1);
 							FourProperty.instance.showEffect(0, 1);
 							FourProperty.instance.setMyValue(false);
 						} else {
@@ -301,11 +301,11 @@ public class StoreElement : MonoBehaviour {
 					}
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
 					break;
-				case 1:
+				case (int)PlayingData.toolTerm.defenceTool:
 					if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P1) {
-						if (PlayingData.toPropertyFullCount(2) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.defenceMan) > 0) {
 							
-							PlayingData.savePropertyNum(2, PlayingData.getPropertyNum(2) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.defenceMan, PlayingData.getPropertyNum((int)PlayingData.playerProperty.defenceMan) + 1);
 							FourProperty.instance.showEffect(1, 1);
 							FourProperty.instance.setMyValue(true);
 						} else {
@@ -313,9 +313,9 @@ public class StoreElement : MonoBehaviour {
 						}
 					}
 					else if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P2) {
-						if (PlayingData.toPropertyFullCount(3) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.defenceWoman) > 0) {
 							
-							PlayingData.savePropertyNum(3, PlayingData.getPropertyNum(3) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.defenceWoman, PlayingData.getPropertyNum((int)PlayingData.playerProperty.defenceWoman) + 1);
 							FourProperty.instance.showEffect(1, 1);
 							FourProperty.instance.setMyValue(false);
 						} else {
@@ -324,11 +324,11 @@ public class StoreElement : MonoBehaviour {
 					}
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
 					break;
-				case 2:
+				case (int)PlayingData.toolTerm.speedTool:
 					if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P1) {
-						if (PlayingData.toPropertyFullCount(4) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.speedMan) > 0) {
 							
-							PlayingData.savePropertyNum(4, PlayingData.getPropertyNum(4) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.speedMan, PlayingData.getPropertyNum((int)PlayingData.playerProperty.speedMan) + 1);
 							FourProperty.instance.showEffect(2, 1);
 							FourProperty.instance.setMyValue(true);
 						} else {
@@ -336,9 +336,9 @@ public class StoreElement : MonoBehaviour {
 						}
 					}
 					else if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P2) {
-						if (PlayingData.toPropertyFullCount(5) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.speedWoman) > 0) {
 							
-							PlayingData.savePropertyNum(5, PlayingData.getPropertyNum(5) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.speedWoman, PlayingData.getPropertyNum((int)PlayingData.playerProperty.speedWoman) + 1);
 							FourProperty.instance.showEffect(2, 1);
 							FourProperty.instance.setMyValue(false);
 						} else {
@@ -347,11 +347,11 @@ public class StoreElement : MonoBehaviour {
 					}
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
 					break;
-				case 3:
+				case (int)PlayingData.toolTerm.accurateTool:
 					if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P1) {
-						if (PlayingData.toPropertyFullCount(6) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.accurateMan) > 0) {
 							
-							PlayingData.savePropertyNum(6, PlayingData.getPropertyNum(6) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.accurateMan, PlayingData.getPropertyNum((int)PlayingData.playerProperty.accurateMan) + 1);
 							FourProperty.instance.showEffect(3, 1);
 							FourProperty.instance.setMyValue(true);
 						} else {
@@ -359,9 +359,9 @@ public class StoreElement : MonoBehaviour {
 						}
 					}
 					else if (ChooseMenuRoot.instance.currentPerson == ChooseMenuRoot.instance.P2) {
-						if (PlayingData.toPropertyFullCount(7) > 0) {
+						if (PlayingData.toPropertyFullCount((int)PlayingData.playerProperty.accurateWoman) > 0) {
 							
-							PlayingData.savePropertyNum(7, PlayingData.getPropertyNum(7) + 1);
+							PlayingData.savePropertyNum((int)PlayingData.playerProperty.accurateWoman, PlayingData.getPropertyNum((int)PlayingData.playerProperty.accurateWoman) + 1);
 							FourProperty.instance.showEffect(3, 1);
 							FourProperty.instance.setMyValue(false);
 						} else {
@@ -370,16 +370,16 @@ public class StoreElement : MonoBehaviour {
 					}
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
 					break;
-				case 4:
+				case (int)PlayingData.toolTerm.timerTool:
 					if (TeamTraning.instance.isCanDeleteTime()) {
 					TeamTraning.instance.deleteTrainTime();
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
 					
-					PlayingData.setDailyTaskCount(5);
+					PlayingData.setDailyTaskCount((int)PlayingData.dailyTaskKey.coolingTime);
 					PlayingData.saveDailyTaskCount();
 					}
 					break;
-				case 5:
+				case (int)PlayingData.toolTerm.bottleTool:
 					if (EnergyCT.addOneEnergy(1)) {
 					EnergyCT.saveEnergyNum();
 					PlayingData.saveStoreTools(PlayingData.getStoreTools(int.Parse(gameObject.name)) - 1, int.Parse(gameObject.name));
