@@ -31,25 +31,25 @@ public class AchieveCT : MonoBehaviour {
 	
 	void Start () {
 		
-		for(int achieveShow = 0; achieveShow < PlayingData.achievementData.Count;achieveShow++){
-			string[] achieveComponent = PlayingData.achievementData[achieveShow].Split(GlobalDefine.Data_Little_Symbol);
+		for(int achieveIndex = 0; achieveIndex < PlayingData.achievementData.Count;achieveIndex++){
+			string[] achieveComponent = PlayingData.achievementData[achieveIndex].Split(GlobalDefine.Data_Little_Symbol);
 			
-			if(isAchieveGet[achieveShow] == 0){
-				if((int.Parse(achieveComponent[2])) > PlayingData.getAchievementCount(achieveShow/3)){
+			if(isAchieveGet[achieveIndex] == 0){
+				if((int.Parse(achieveComponent[2])) > PlayingData.getAchievementCount(achieveIndex/3)){
 					GameObject achieveObject = NGUITools.AddChild(myGrid,myPrefab);
 					achieveObject.GetComponent<AchieveShow>().resetMessage(achieveComponent[0],achieveComponent[1],achieveComponent[2],
-						achieveComponent[3],achieveComponent[4],(achieveShow + 30).ToString(),achieveShow);
+						achieveComponent[3],achieveComponent[4],(achieveIndex + 30).ToString(),achieveIndex);
 				}else{
 					GameObject achieveObject = NGUITools.AddChild(myGrid,myPrefab);
 					achieveObject.GetComponent<AchieveShow>().resetMessage(achieveComponent[0],achieveComponent[1],achieveComponent[2],
-						achieveComponent[3],achieveComponent[4],achieveShow.ToString(),achieveShow);
+						achieveComponent[3],achieveComponent[4],achieveIndex.ToString(),achieveIndex);
 				}
-				achieveShow = (achieveShow/3 + 1) * 3 - 1;
+				achieveIndex = (achieveIndex/3 + 1) * 3 - 1;
 				
-			}else if((achieveShow + 1) % 3 == 0){
+			}else if((achieveIndex + 1) % 3 == 0){
 				GameObject achieveObject = NGUITools.AddChild(myGrid,myPrefab);
 				achieveObject.GetComponent<AchieveShow>().resetMessage(achieveComponent[0],achieveComponent[1],achieveComponent[2],
-						achieveComponent[3],achieveComponent[4],(achieveShow + 200).ToString(),achieveShow);
+						achieveComponent[3],achieveComponent[4],(achieveIndex + 200).ToString(),achieveIndex);
 			}
 			
 		}
