@@ -32,11 +32,7 @@ public class CountryItem : MonoBehaviour
             }
         }
         
-        Transform tm = gameObject.transform;
-        Transform tmParent = tm.parent;
-        Transform tmP_Parent = tmParent.parent;
-        Transform tmP_P_Parent = tmP_Parent.parent;
-        itemManager = tmP_P_Parent.GetComponent<ItemChooseManager>();
+        itemManager = transform.parent.parent.parent.GetComponent<ItemChooseManager>();
         itemManager.regiestCountryItem(itemIndex, this);
         itemManager.setChooseIndex(0);
         GetComponent<UIButton>().onClick.Add(new EventDelegate(buttonClicked));
