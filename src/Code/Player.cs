@@ -651,8 +651,8 @@ public class Player : MatchBehavior
     public bool ballWillFallIn(int whichPartGround)
     {
         Vector3 ball = this.forCastBallPos(0);
-        float xMin = Consts.PLAYER_MIN_X;
-        float xMax = Consts.PLAYER_MAX_X;
+        float xMin = -4f;
+        float xMax = 4f;
         float zMin = -8f;
         float zMax = 8f;
         if (whichPartGround > 0)
