@@ -79,6 +79,3 @@ namespace UnityEngine
 		}
 	}
 }
-
-// GameUI.cs has `using UnityEngine.UI;` and uses nothing from it; a namespace only exists across assemblies with a type in it.
-namespace UnityEngine.UI { internal static class Marker { } }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class GameUI : MonoBehaviour {
 	//用于获得场景，并调用里面各个组件的方法
