@@ -557,16 +557,16 @@ public class Player : MatchBehavior
 
     private void addLeftHandTracker()
     {
-        GameObject leftHand = this.findChild(this.getModelName());
-        GameObject leftHandByBall = MatchBehavior.findChild(leftHand, "MiddleFinger1_L");
+        GameObject modelObject = this.findChild(this.getModelName());
+        GameObject leftHandByBall = MatchBehavior.findChild(modelObject, "MiddleFinger1_L");
         this.leftHandTracker = leftHandByBall.AddComponent<PositionTracker>();
 
     }
 
     private void addRightHandTracker()
     {
-        GameObject rightHand = this.findChild(this.getModelName());
-        GameObject rightHandByBall = MatchBehavior.findChild(rightHand, "MiddleFinger1_R");
+        GameObject modelObject = this.findChild(this.getModelName());
+        GameObject rightHandByBall = MatchBehavior.findChild(modelObject, "MiddleFinger1_R");
         this.rightHandTracker = rightHandByBall.AddComponent<PositionTracker>();
     }
 

@@ -243,7 +243,7 @@ public class Match : MatchBehavior
 			else{
 				int rewardDiamond=int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]);
 				if(rewardDiamond>0){
-					stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),int.Parse(data[(int)PlayingData.levelTerm.rewardDiamond]),false);
+					stage.gameUI.vectorShow(redTeam.getRound(),blueTeam.getRound(),rewardDiamond,false);
 				}
 				else
 				{
