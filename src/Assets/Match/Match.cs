@@ -204,11 +204,11 @@ public class Match : MatchBehavior
 		
 		team.addScore();
 		
-		int score_b = blueTeam.getScore();
-		int score_r = redTeam.getScore();
+		int blueScore = blueTeam.getScore();
+		int redScore = redTeam.getScore();
 		
 		//更新UI上的分数
-		stage.gameUI.updateScore (score_r, score_b);
+		stage.gameUI.updateScore (redScore, blueScore);
 	}
 	
 	public void addRound(Team team) {

@@ -86,8 +86,7 @@ public class SetUpBall : AbstractClickBall , PlayerStates.CandidateClickState {
 		}
 		finalVel.x = tx - ourPos.x;
 		finalVel.z = tz - ourPos.z;
-		Vector3 req = VolleyBall.getFlyVel(flyTime, finalVel.x, finalVel.z);
-		return req;
+		return VolleyBall.getFlyVel(flyTime, finalVel.x, finalVel.z);
 	}
 
 

@@ -18,9 +18,9 @@ public class AssistReceiveBall : PlayerState {
 		
 		Vector3 myPos = p.transform.position;
 		
-		Vector3 d2f = friendPos - myPos;
+		Vector3 toFriend = friendPos - myPos;
 		
-		Vector3 d2fn = d2f.normalized;
+		Vector3 toFriendDir = toFriend.normalized;
 		
 		
 		
@@ -32,8 +32,8 @@ public class AssistReceiveBall : PlayerState {
 			targetP.z = MathU.randF(1f, 2f)*p.getWhichPartGround();
 		}else{
 			float passDistance = MathU.randF(5f, 6f);
-			passDistance = Mathf.Clamp(passDistance, -1f, d2f.magnitude - 0.4f);			
-			targetP = myPos + d2fn*passDistance;
+			passDistance = Mathf.Clamp(passDistance, -1f, toFriend.magnitude - 0.4f);			
+			targetP = myPos + toFriendDir*passDistance;
 		}
 		
 		Quaternion lookQ = Quaternion.LookRotation(friendPos - targetP);

@@ -69,9 +69,9 @@ public class BlockBall : AbstractClickBall {
 	private float jumpTimeStamp = float.MaxValue;
 	
 	public BlockBall(PlayerStates m):base(m){
-		int g = m.getPlayer().getGender();
+		int gender = m.getPlayer().getGender();
 		
-		blockData = AbstractClickBall.getClickData(maleData, femaleData, g) as BlockData;
+		blockData = AbstractClickBall.getClickData(maleData, femaleData, gender) as BlockData;
 		
 		init(ANI_BLOCK, blockData.aniDura, blockData.clickPreTime, 
 				 blockData.clickPos, PlayerClickBall.BLOCK);
@@ -142,13 +142,13 @@ public class BlockBall : AbstractClickBall {
 	{
 		base.waitChanceBegin ();
 		
-		PlayerState.CheckPlay cp = delegate{
+		PlayerState.CheckPlay waitingChance = delegate{
 			if( !playerIsWaitingChance()){
 				return false;
 			}
 			return true; 
 		} ;
-		playAcciAnimation(cp, cp, 0.2f, 4f, true);
+		playAcciAnimation(waitingChance, waitingChance, 0.2f, 4f, true);
 		
 	}
 	protected override bool checkChancePassed ()
